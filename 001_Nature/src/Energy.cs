@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.ComponentModel;
+
+#pragma warning disable 1591
+
+namespace Nature
+{
+	/// <summary>
+	/// Energy object that represents a physical quantity of an energy.
+	/// </summary>
+	[DebuggerDisplay("{Value} {Units}")]
+	[TypeConverter(typeof(PhysicalQuantityTypeConverter))]
+	[Serializable]
+	public struct Energy : IEquatable<Energy>, IRoughlyEquatable<Energy>, IRoughlyEquatable<Energy, Double>, IComparable<Energy>
+	{
+        /// <summary>
+        /// The preferred default units.
+        /// </summary>
+        public const EnergyUnits DefaultUnits = EnergyUnits.Joule;
+
+        /// <summary>
+        /// Gets the default instance of the Energy equal to zero.
+        /// </summary>
+        public static Energy Default
+        {
+            get
+            {
+                return new Energy(0.0d, EnergyUnits.Joule);
+            }
+        }
+
+		/// <summary>
+		/// Converts a string representation to the object;
+		/// (e.g. "25 Joule").
+		/// </summary>
+		public static Energy Parse(String s)
+		{
+            if (s == null) throw new ArgumentNullException("s");
+
+            Energy? result;
+            if (TryParse(s, out result)) return result.Value;
+
+			throw new FormatException("Invalid string representation of the Energy physical quantity");
+		}
+
+		/// <summary>
+		/// Converts a string representation to the object;
+		/// (e.g. "25 Joule").
+		/// </summary>
+		public static bool TryParse(String s, out Energy? value)
+		{
+            value = null;
+
+			if (s == null) return false;
+
+			var match = PhysicalQuantityTypeConverter.QuantityPlaceHoldersRegex.Match(s);
+			
+            if (!match.Success) return false;
+
+			var valueCapture = match.Groups["value"];
+			var unitsCapture = match.Groups["units"];
+
+            double result = 0.0;
+			EnergyUnits units;
+			if (Double.TryParse(valueCapture.Value,
+								out result) &&
+                Nature.Units.TryParse(unitsCapture.Value,
+								   out units))
+			{
+				value = new Energy(result, units);
+				return true;
+			}
+
+			return false;
+		}
+
+        /// <summary>
+        /// Creates an array of the object that represents a physical quantity of an energy.
+        /// </summary>
+        public static Energy[] CreateArray(EnergyUnits units, params Double[] values)
+        {
+            if (values == null) throw new ArgumentNullException("values");
+
+            var quantities = new Energy[values.Length];
+            for (int index = 0; index < values.Length; index++)
+            {
+                quantities[index] = new Energy(values[index], units);
+            }
+            return quantities;
+        }
+
+		/// <summary>
+		/// Creates a collection of the object that represents a physical quantity of an energy.
+		/// </summary>
+		public static IEnumerable<Energy> CreateCollection(EnergyUnits units, IEnumerable<Double> values)
+		{
+            if (values == null) throw new ArgumentNullException("values");
+
+            return values.Select((v) => new Energy(v, units));
+        }
+
+		/// <summary>
+		/// Gets a collection of all supported Units.
+		/// </summary>
+		public static IEnumerable<EnergyUnits> AllUnits
+		{
+			get { return Enum.GetValues(typeof(EnergyUnits)).Cast<EnergyUnits>(); }
+		}
+
+        /// <summary>
+        /// The value of the quantity.
+        /// </summary>
+		public double Value
+		{
+			get
+			{
+				return m_value;
+			}
+
+			set
+			{
+				m_value = value;
+			}
+		}
+
+        /// <summary>
+        /// Gets this quantity expressed in specific units.
+        /// </summary>
+        public double this[EnergyUnits units]
+        {
+            get
+            {
+                return Convert(units).Value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets units of the physical quantity.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        EnergyUnits m_units;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        double m_value;
+
+        [DebuggerHidden]
+		public EnergyUnits Units
+		{
+			get
+			{
+				return m_units;
+			}
+
+			set
+			{
+				Apply(value);				
+			}
+		}
+
+        void Apply(EnergyUnits newUnits)
+        {
+            if (m_units != newUnits)
+            {
+                Value *= Nature.Units.GetConversionFactor(m_units, newUnits);
+                m_units = newUnits;
+            }            
+        }
+
+        /// <summary>
+        /// Construct this object in the default units.
+        /// </summary>
+        [DebuggerHidden]
+		public Energy(double value) : this(value, EnergyUnits.Joule)
+		{
+        }
+
+        /// <summary>
+        /// Construct this object that represents a physical quantity of an energy.
+        /// </summary>
+        [DebuggerHidden]
+        public Energy(double value, EnergyUnits units) : this()
+		{
+			Value = value;
+			m_units = units;
+		}
+
+        /// <summary>
+        /// Converts this physical quantity to different one.
+        /// </summary>
+        [DebuggerHidden]
+        public Energy Convert(EnergyUnits units)
+		{
+            Energy result = this;
+            result.Apply(units);
+            return result;
+		}
+
+        /// <summary>
+        /// Returns the hash code for this instance.
+        /// </summary>
+		[DebuggerHidden]
+        public override int GetHashCode()
+		{
+            EnergyUnits energyUnits = EnergyUnits.Joule;
+            return Convert(energyUnits).Value.GetHashCode();
+		}
+
+        /// <summary>
+        /// Returns the string representation of this object.
+        /// </summary>
+        [DebuggerHidden]
+		public override string ToString()
+		{
+			return string.Format("{0} {1}", Value, m_units);
+		}
+
+        /// <summary>
+        /// Performs an implicit conversion from double to Energy.
+        /// </summary>
+        [DebuggerHidden]
+		public static implicit operator Energy(double value)
+		{
+			return new Energy(value);
+        }        
+
+        /// <summary>
+        /// Performs an implicit conversion from Energy to double.
+        /// </summary>
+        [DebuggerHidden]
+		public static implicit operator double(Energy physValue)
+		{
+			return physValue.ToDouble();
+        }
+
+        /// <summary>
+        /// Convert this Energy to double in the default units.
+        /// </summary>
+		public double ToDouble()
+		{
+            EnergyUnits toUnit = EnergyUnits.Joule;
+            return Convert(toUnit).Value;
+        }
+
+        /// <summary>
+        /// Indicates whether this object is Equal to another object; returns true if Equal, false otherwise.
+        /// </summary>
+        [DebuggerHidden]
+        public bool Equals(Energy other)
+		{                        
+            return Value == other.Convert(Units).Value;
+        }
+
+        /// <summary>
+        /// Indicates whether this object is roughly Equal to another object using a specified tolerance; 
+        /// returns true if roughly Equal, false otherwise.
+        /// </summary>
+        public bool IsSame<TTolerance>(Energy other, TTolerance tolerance) where
+            TTolerance : ITolerance<double>
+        {
+            var value1 = ToDouble();
+            var value2 = other.ToDouble();
+            return tolerance.AreSame(value1, value2);
+        }
+
+        /// <summary>
+        /// Compares the current instance with another object of the same type.
+        /// </summary>
+        [DebuggerHidden]
+        public int CompareTo(Energy other)
+        {
+            var result = Value - other.Convert(this.Units).Value;
+            
+            if (result == 0.0) return 0;
+            
+            return result > 0 ? 1 : -1;
+        }
+
+        /// <summary>
+        /// determines whether the specified Object is equal to this instance.
+        /// </summary>
+        [DebuggerHidden]
+        public override bool Equals(object obj)
+        {
+            if (obj is Energy) return Equals((Energy)obj);
+            return base.Equals(obj);
+        }
+
+        /// <summary>
+        /// The equal operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator ==(Energy a, Energy b)
+        {
+            return a.Equals(b);
+        }
+
+        /// <summary>
+        /// The not equal operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator !=(Energy a, Energy b)
+        {
+            return !a.Equals(b);
+        }
+
+        /// <summary>
+        /// The greater than operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator >(Energy a, Energy b)
+        {
+            return a.CompareTo(b) > 0;
+        }
+
+        /// <summary>
+        /// The less than operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator <(Energy a, Energy b)
+        {
+            return a.CompareTo(b) < 0;
+        }
+    }
+}
+#pragma warning restore 1591

@@ -1,0 +1,330 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.ComponentModel;
+
+#pragma warning disable 1591
+
+namespace Nature
+{
+	/// <summary>
+	/// MolarAmount object that represents a physical quantity of an molar amount.
+	/// </summary>
+	[DebuggerDisplay("{Value} {Units}")]
+	[TypeConverter(typeof(PhysicalQuantityTypeConverter))]
+	[Serializable]
+	public struct MolarAmount : IEquatable<MolarAmount>, IRoughlyEquatable<MolarAmount>, IRoughlyEquatable<MolarAmount, Double>, IComparable<MolarAmount>
+	{
+        /// <summary>
+        /// The preferred default units.
+        /// </summary>
+        public const MolarAmountUnits DefaultUnits = MolarAmountUnits.Mole;
+
+        /// <summary>
+        /// Gets the default instance of the MolarAmount equal to zero.
+        /// </summary>
+        public static MolarAmount Default
+        {
+            get
+            {
+                return new MolarAmount(0.0d, MolarAmountUnits.Mole);
+            }
+        }
+
+		/// <summary>
+		/// Converts a string representation to the object;
+		/// (e.g. "25 Mole").
+		/// </summary>
+		public static MolarAmount Parse(String s)
+		{
+            if (s == null) throw new ArgumentNullException("s");
+
+            MolarAmount? result;
+            if (TryParse(s, out result)) return result.Value;
+
+			throw new FormatException("Invalid string representation of the MolarAmount physical quantity");
+		}
+
+		/// <summary>
+		/// Converts a string representation to the object;
+		/// (e.g. "25 Mole").
+		/// </summary>
+		public static bool TryParse(String s, out MolarAmount? value)
+		{
+            value = null;
+
+			if (s == null) return false;
+
+			var match = PhysicalQuantityTypeConverter.QuantityPlaceHoldersRegex.Match(s);
+			
+            if (!match.Success) return false;
+
+			var valueCapture = match.Groups["value"];
+			var unitsCapture = match.Groups["units"];
+
+            double result = 0.0;
+			MolarAmountUnits units;
+			if (Double.TryParse(valueCapture.Value,
+								out result) &&
+                Nature.Units.TryParse(unitsCapture.Value,
+								   out units))
+			{
+				value = new MolarAmount(result, units);
+				return true;
+			}
+
+			return false;
+		}
+
+        /// <summary>
+        /// Creates an array of the object that represents a physical quantity of an molar amount.
+        /// </summary>
+        public static MolarAmount[] CreateArray(MolarAmountUnits units, params Double[] values)
+        {
+            if (values == null) throw new ArgumentNullException("values");
+
+            var quantities = new MolarAmount[values.Length];
+            for (int index = 0; index < values.Length; index++)
+            {
+                quantities[index] = new MolarAmount(values[index], units);
+            }
+            return quantities;
+        }
+
+		/// <summary>
+		/// Creates a collection of the object that represents a physical quantity of an molar amount.
+		/// </summary>
+		public static IEnumerable<MolarAmount> CreateCollection(MolarAmountUnits units, IEnumerable<Double> values)
+		{
+            if (values == null) throw new ArgumentNullException("values");
+
+            return values.Select((v) => new MolarAmount(v, units));
+        }
+
+		/// <summary>
+		/// Gets a collection of all supported Units.
+		/// </summary>
+		public static IEnumerable<MolarAmountUnits> AllUnits
+		{
+			get { return Enum.GetValues(typeof(MolarAmountUnits)).Cast<MolarAmountUnits>(); }
+		}
+
+        /// <summary>
+        /// The value of the quantity.
+        /// </summary>
+		public double Value
+		{
+			get
+			{
+				return m_value;
+			}
+
+			set
+			{
+				m_value = value;
+			}
+		}
+
+        /// <summary>
+        /// Gets this quantity expressed in specific units.
+        /// </summary>
+        public double this[MolarAmountUnits units]
+        {
+            get
+            {
+                return Convert(units).Value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets units of the physical quantity.
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        MolarAmountUnits m_units;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        double m_value;
+
+        [DebuggerHidden]
+		public MolarAmountUnits Units
+		{
+			get
+			{
+				return m_units;
+			}
+
+			set
+			{
+				Apply(value);				
+			}
+		}
+
+        void Apply(MolarAmountUnits newUnits)
+        {
+            if (m_units != newUnits)
+            {
+                Value *= Nature.Units.GetConversionFactor(m_units, newUnits);
+                m_units = newUnits;
+            }            
+        }
+
+        /// <summary>
+        /// Construct this object in the default units.
+        /// </summary>
+        [DebuggerHidden]
+		public MolarAmount(double value) : this(value, MolarAmountUnits.Mole)
+		{
+        }
+
+        /// <summary>
+        /// Construct this object that represents a physical quantity of an molar amount.
+        /// </summary>
+        [DebuggerHidden]
+        public MolarAmount(double value, MolarAmountUnits units) : this()
+		{
+			Value = value;
+			m_units = units;
+		}
+
+        /// <summary>
+        /// Converts this physical quantity to different one.
+        /// </summary>
+        [DebuggerHidden]
+        public MolarAmount Convert(MolarAmountUnits units)
+		{
+            MolarAmount result = this;
+            result.Apply(units);
+            return result;
+		}
+
+        /// <summary>
+        /// Returns the hash code for this instance.
+        /// </summary>
+		[DebuggerHidden]
+        public override int GetHashCode()
+		{
+            MolarAmountUnits molarAmountUnits = MolarAmountUnits.Mole;
+            return Convert(molarAmountUnits).Value.GetHashCode();
+		}
+
+        /// <summary>
+        /// Returns the string representation of this object.
+        /// </summary>
+        [DebuggerHidden]
+		public override string ToString()
+		{
+			return string.Format("{0} {1}", Value, m_units);
+		}
+
+        /// <summary>
+        /// Performs an implicit conversion from double to MolarAmount.
+        /// </summary>
+        [DebuggerHidden]
+		public static implicit operator MolarAmount(double value)
+		{
+			return new MolarAmount(value);
+        }        
+
+        /// <summary>
+        /// Performs an implicit conversion from MolarAmount to double.
+        /// </summary>
+        [DebuggerHidden]
+		public static implicit operator double(MolarAmount physValue)
+		{
+			return physValue.ToDouble();
+        }
+
+        /// <summary>
+        /// Convert this MolarAmount to double in the default units.
+        /// </summary>
+		public double ToDouble()
+		{
+            MolarAmountUnits toUnit = MolarAmountUnits.Mole;
+            return Convert(toUnit).Value;
+        }
+
+        /// <summary>
+        /// Indicates whether this object is Equal to another object; returns true if Equal, false otherwise.
+        /// </summary>
+        [DebuggerHidden]
+        public bool Equals(MolarAmount other)
+		{                        
+            return Value == other.Convert(Units).Value;
+        }
+
+        /// <summary>
+        /// Indicates whether this object is roughly Equal to another object using a specified tolerance; 
+        /// returns true if roughly Equal, false otherwise.
+        /// </summary>
+        public bool IsSame<TTolerance>(MolarAmount other, TTolerance tolerance) where
+            TTolerance : ITolerance<double>
+        {
+            var value1 = ToDouble();
+            var value2 = other.ToDouble();
+            return tolerance.AreSame(value1, value2);
+        }
+
+        /// <summary>
+        /// Compares the current instance with another object of the same type.
+        /// </summary>
+        [DebuggerHidden]
+        public int CompareTo(MolarAmount other)
+        {
+            var result = Value - other.Convert(this.Units).Value;
+            
+            if (result == 0.0) return 0;
+            
+            return result > 0 ? 1 : -1;
+        }
+
+        /// <summary>
+        /// determines whether the specified Object is equal to this instance.
+        /// </summary>
+        [DebuggerHidden]
+        public override bool Equals(object obj)
+        {
+            if (obj is MolarAmount) return Equals((MolarAmount)obj);
+            return base.Equals(obj);
+        }
+
+        /// <summary>
+        /// The equal operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator ==(MolarAmount a, MolarAmount b)
+        {
+            return a.Equals(b);
+        }
+
+        /// <summary>
+        /// The not equal operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator !=(MolarAmount a, MolarAmount b)
+        {
+            return !a.Equals(b);
+        }
+
+        /// <summary>
+        /// The greater than operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator >(MolarAmount a, MolarAmount b)
+        {
+            return a.CompareTo(b) > 0;
+        }
+
+        /// <summary>
+        /// The less than operator.
+        /// </summary>
+        [DebuggerHidden]
+        public static bool operator <(MolarAmount a, MolarAmount b)
+        {
+            return a.CompareTo(b) < 0;
+        }
+    }
+}
+#pragma warning restore 1591

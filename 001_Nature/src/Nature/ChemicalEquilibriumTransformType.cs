@@ -1,0 +1,10 @@
+namespace Nature
+{
+    public enum ChemicalEquilibriumTransformType
+    {
+        TP,
+        TV,
+        HP,
+        UV
+    }
+}

@@ -1,0 +1,8 @@
+namespace Nature
+{
+    public enum CompressionType
+    {
+        Isentropic,
+        Shock
+    }
+}

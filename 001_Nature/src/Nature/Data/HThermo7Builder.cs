@@ -1,0 +1,37 @@
+using System;
+using System.ComponentModel.Composition;
+using Nature.Numerics;
+
+namespace Nature.Data
+{
+	[Export]
+	public class HThermo7Builder : Thermo7RangeBuilder
+	{
+		[ImportingConstructor]
+		public HThermo7Builder([Import(typeof(IFuncBasisResolver), AllowDefault = true)]IFuncBasisResolver resolver = null)
+			: base(new Func<double, double>[] 
+			{ 
+				x => 1.0, 
+				x => x / 2.0, 
+				x => (x * x) / 3.0, 
+				x => (x * x * x) / 4.0, 
+				x => (x * x * x * x) / 5.0, 
+				x => 1 / x
+			}, resolver)
+		{ }
+
+		protected internal override Thermo7Range CreateNewItem(FuncBasisDecomposition decomposition)
+		{
+			var range = new Thermo7Range();
+			var coefs = decomposition.Coefficients;
+
+			range.A1 = coefs[0];
+			range.A2 = coefs[1];
+			range.A3 = coefs[2];
+			range.A4 = coefs[3];
+			range.A5 = coefs[4];
+			range.A6 = decomposition.Coefficients[5];
+			return range;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Nature.Data {
+    public interface IChemicalElement {
+        string ElementID { get; }
+        string ElementName { get; }
+        double ElementMolarMass { get; }
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+using System.Collections.Generic;
+
+namespace Nature.Data {
+    public interface ISpeciesListDefinition {
+        IEnumerable<String> SpeciesIDs { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Nature
+{
+    public enum DensityChangeType
+    {
+        AtConstantTemperature,
+        AtConstantPressure,
+        IsentropicCompression,
+        ShockCompression
+    }
+}

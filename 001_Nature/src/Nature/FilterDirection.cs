@@ -1,0 +1,9 @@
+namespace Nature
+{
+    public enum FilterDirection
+    {
+        In,
+
+        Out
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Nature
+{
+    public interface IIdealGasMixtureTimeController : ICloneable
+    {
+        double MoveNext();
+
+        void Reset(IdealGasMixture mixture);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Nature
+{
+    public interface IIdealGasMixtureTransform
+    {
+        void Transform(IdealGasMixture mixture);
+    }
+}

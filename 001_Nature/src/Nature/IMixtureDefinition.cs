@@ -1,0 +1,11 @@
+namespace Nature
+{
+    public interface IMixtureDefinition
+    {
+        ReadOnlyArray<double> X { get; }
+        ReadOnlyArray<string> SpeciesIDs { get; }
+        Temperature Temperature { get; }
+        Pressure Pressure { get; }
+
+    }
+}

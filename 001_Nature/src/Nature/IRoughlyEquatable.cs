@@ -1,0 +1,7 @@
+namespace Nature
+{
+    public interface IRoughlyEquatable<TType, TValue>
+    {
+        bool IsSame<TTolerance>(TType other, TTolerance tolerance) where TTolerance : ITolerance<TValue>;
+    }
+}

@@ -1,0 +1,8 @@
+namespace Nature
+{
+    public enum MixtureCompositionUpdateType
+    {
+        HP,
+        UV
+    }
+}

@@ -1,0 +1,10 @@
+namespace Nature
+{
+    public enum PressureChangeType
+    {
+        AtConstantTemperature,
+        AtConstantVolume,
+        IsentropicCompression,
+        ShockCompression
+    }
+}

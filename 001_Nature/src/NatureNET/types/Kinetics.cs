@@ -1,0 +1,13 @@
+namespace Nature
+{
+    /// <summary>
+    /// The base interface of all chemical kinetics implementations.
+    /// </summary>
+    public interface IChemicalKinetics
+    {
+        /// <summary>
+        /// The number of chemical reactions: Nrc.
+        /// </summary>
+        int ReactionCount { get; }
+    }
+}

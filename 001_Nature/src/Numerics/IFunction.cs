@@ -1,0 +1,9 @@
+using System;
+
+namespace Nature.Numerics {
+    public interface IFunction {
+        #region Public Methods
+        Double Compute(Double variable);
+        #endregion
+    }
+}

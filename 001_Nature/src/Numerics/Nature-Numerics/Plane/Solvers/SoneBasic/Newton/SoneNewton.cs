@@ -1,0 +1,9 @@
+namespace Nature.Numerics.Basic
+{
+    public class SoneNewton : SoneNewton<ISoneFunction>
+    {
+        public SoneNewton(ISoneFunction function) : base(function)
+        {
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using System;
+
+namespace Nature.Numerics {
+    public delegate Double ScalarFunctionDelegate(Double x);
+}

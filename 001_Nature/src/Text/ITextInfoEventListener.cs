@@ -1,0 +1,7 @@
+namespace Nature.Text {
+    public interface ITextInfoEventListener {
+        #region Methods
+        void Submit(TextInfoEventArgs args);
+        #endregion
+    }
+}

@@ -1,0 +1,5 @@
+namespace Nature.Toolkit.GKin {
+    public interface ICombustionSuitFactory {
+        IIdealGasMixtureTimeController CreateUVAutoIgnitionController();
+    }
+}
