@@ -92,6 +92,11 @@ namespace Nature.Text
 			get { return OriginalText.Length; }
 		}
 
+		public string Value
+		{
+			get { return AdaptedText; }
+		}
+
 		public PositionView this[int index]
 		{
 			get
@@ -157,6 +162,11 @@ namespace Nature.Text
 				m_source = source;
 				Line = line;
 				Column = column;
+			}
+
+			public static implicit operator char(PositionView view)
+			{
+				return view.m_source.AdaptedText[view.Index];
 			}
 
 			public override string ToString()

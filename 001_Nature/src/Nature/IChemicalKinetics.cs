@@ -1,6 +1,6 @@
 namespace Nature
 {
-    public interface IChemicalKinetics
+    public partial interface IChemicalKinetics
     {
         int Nsp { get; }
 

@@ -1,6 +1,6 @@
 namespace Nature
 {
-    public interface IIdealGasSpeciesThermoPotentials
+    public partial interface IIdealGasSpeciesThermoPotentials
     {
         int Nsp { get; }
 

@@ -11,6 +11,8 @@ namespace Nature.Toolkit.GMix
         public const int TemperatureIndex = 0;
         public const int PressureIndex = 1;
         public const int CompressionRatioIndex = 2;
+
+        public enum VariableIndex { Temperature = TemperatureIndex, Pressure = PressureIndex, CompressionRatio = CompressionRatioIndex, Count }
       
 
         [DebuggerBrowsable(DebuggerBrowsableState.RootHidden)]

@@ -312,7 +312,7 @@ namespace Nature
 
         public static double GetDerivativesRatio(TemperatureUnits from, TemperatureUnits to)
         {
-            return from.GetDifferentialValue() / to.GetDifferentialValue();
+            return to.GetDifferentialValue() / from.GetDifferentialValue();
         }
 
         #endregion

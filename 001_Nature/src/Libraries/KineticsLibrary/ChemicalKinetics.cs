@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using Nature.Data;
-using Nature.Modeling;
 using Nature.Numerics;
 using Thermodynamics = Nature.Numerics.ThermodynamicsConstants;
 
@@ -29,6 +28,7 @@ namespace Nature
 		public int Nsp { get { return m_nsp; } }
 		public int Nre { get { return 0; } }
 		public int Ntd { get { return 0; } }
+		public int ReactionCount { get { return Nre; } }
 
 		public void CalcReactionExplicitTemperatureDependencies(IdealGasMixture mixture, double[] expTDep)
 		{ }
@@ -68,6 +68,7 @@ namespace Nature
 		public int Nre { get; private set; }
 		/// <summary>Число зависимостей скоростей реакций от формы записи температурного члена</summary>
 		public int Ntd { get; private set; }
+		public int ReactionCount { get { return Nre; } }
 
 		private Numerics.Tabulated m_expTemp;
 

@@ -20,7 +20,7 @@ namespace Nature.Data
 			}, resolver)
 		{ }
 
-		protected internal override Thermo7Range CreateNewItem(Nature.Numerics.FuncBasisDecomposition decomposition)
+		protected internal override Thermo7Range CreateNewItem(FuncBasisDecomposition decomposition)
 		{
 			var range = new Thermo7Range();
 			var coefs = decomposition.Coefficients;

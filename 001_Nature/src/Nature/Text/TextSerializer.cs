@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Nature.Text.Xml;
 
 
 
@@ -194,6 +193,7 @@ namespace Nature.Text
 
             // Create event listeners
             TextInfoMessageListener messageListener = new TextInfoMessageListener(); // stores logical analyzing notifations
+            messageListener.TextInfoMessage += RouteMessage;
             TextInfoEventHandler listeners = m_textInfoMessageDelegate;
             if (listeners != null)
             {
@@ -238,7 +238,7 @@ namespace Nature.Text
 
             switch (args.InfoType)
             {
-                case TextInfoType.Message:
+                case TextInfoType.Information:
                     break;
                 case TextInfoType.Error:
                     listeners = m_textInfoErrorDelegate;

@@ -3,7 +3,7 @@ namespace Nature
     /// <summary>
     /// The base interface of all chemical kinetics implementations.
     /// </summary>
-    public interface IChemicalKinetics
+    public partial interface IChemicalKinetics
     {
         /// <summary>
         /// The number of chemical reactions: Nrc.

@@ -2,9 +2,12 @@ using Nature.Data;
 using Nature.Data.GMixMarkup;
 using System.Collections;
 using System.Collections.Generic;
-using Nature.Toolkit.GMix.InputValuesProviders;
 
 namespace Nature.Toolkit.GMix {
+    public interface IRhs { }
+    public interface IRhsExplicitBase : IRhs { }
+    public interface IRhsQuestion : IRhs { }
+
     public interface IRhsEnumerable : IRhsExplicitBase, IEnumerable<double> {
         string ParameterName { get; }
     }

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Linq;
 using Nature.Numerics;
 using Nature.Numerics.Basic;
-using Nature.Toolkit.GChem;
 
 namespace Nature.Toolkit.GMix
 {

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
+using Nature.Text;
 
 namespace Nature.Data.CkMarkup {
 	/// <summary>

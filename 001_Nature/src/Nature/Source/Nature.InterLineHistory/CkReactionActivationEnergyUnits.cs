@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using Nature.Text;
 
 namespace Nature.Data.CkMarkup {
     public class CkReactionActivationEnergyUnits : CkTextFragment {

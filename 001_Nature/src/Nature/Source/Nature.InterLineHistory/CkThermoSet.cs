@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Nature.Text;
 
 namespace Nature.Data.CkMarkup {
 

@@ -5,7 +5,6 @@ using Nature.Numerics;
 using Microsoft.CSharp;
 using System.CodeDom.Compiler;
 using Nature.Toolkit;
-using Nature.Toolkit.Fgl;
 
 
 
@@ -23,7 +22,7 @@ namespace Nature.Toolkit.GEqu
 
             calculator.HP(ref t, p, x);
 
-            temperature = new Temperature(t, temperature.Units);
+            temperature = new Temperature(t).Convert(temperature.Units);
         }
 
         public static void UV(this IChemicalEquilibriumCalculator calculator, ref Temperature temperature, ref Pressure pressure, double[] x)
@@ -33,8 +32,8 @@ namespace Nature.Toolkit.GEqu
 
             calculator.UV(ref t, ref p, x);
 
-            temperature = new Temperature(t, temperature.Units);
-            pressure = new Pressure(p, pressure.Units);
+            temperature = new Temperature(t).Convert(temperature.Units);
+            pressure = new Pressure(p).Convert(pressure.Units);
         }
 
         public static void TV(this IChemicalEquilibriumCalculator calculator, Temperature temperature, ref Pressure pressure, double[] x)

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Text;
 using Nature.Text;
 using System.Text.RegularExpressions;
-using Nature.Common;
 
 namespace Nature.Data.CkMarkup
 {

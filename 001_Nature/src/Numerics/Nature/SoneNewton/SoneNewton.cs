@@ -1,6 +1,5 @@
 using Nature.Numerics.Basic;
 using System;
-using static Nature.Generic.Extensions;
 using static System.Math;
 
 namespace Nature.Numerics.Basic

@@ -1,6 +1,7 @@
 namespace Nature.Toolkit.GEqu
 {
     using Nature.Numerics;
+    using Nature.Numerics.Basic;
 
     public class TVIdealGasChemicalEquilibriumState : IChemicalEquilibriumState, IFunction
     {

@@ -36,6 +36,10 @@ namespace Nature.Numerics
             }
             return amax;
         }
+        public static bool IsSame(this ReadOnlyArray<double> lhs, ReadOnlyArray<double> rhs)
+        {
+            return lhs.IsSame(rhs, new DoubleAbsoluteTolerance(0));
+        }
         public static bool IsSame(this ReadOnlyArray<double> lhs, ReadOnlyArray<double> rhs, DoubleAbsoluteTolerance absTol)
         {
             for (int i = 0; i < lhs.Length; i++)

@@ -1,0 +1,6 @@
+namespace Nature.Data
+{
+  public interface IModelEntities
+  {
+  }
+}
