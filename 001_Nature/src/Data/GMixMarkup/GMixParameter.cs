@@ -85,7 +85,7 @@ namespace Nature.Data.GMixMarkup
                 for (Int32 i = 0; i < match.Groups["param"].Captures.Count; ++i)
                 {
                     Capture     capt        = match.Groups["param"].Captures[i];
-                    if (i > 1)
+                    if (i > 0)
                     {
                         listener.Submit(TextInfoType.Error, "Duplicate entry", this.Source, match);
                     }
@@ -96,7 +96,7 @@ namespace Nature.Data.GMixMarkup
                 for (Int32 i = 0; i < match.Groups["from"].Captures.Count; ++i)
                 {
                     Capture     capt        = match.Groups["from"].Captures[i];
-                    if (i > 1)
+                    if (i > 0)
                     {
                         listener.Submit(TextInfoType.Error, "Duplicate entry", this.Source, match);
                     }
@@ -115,7 +115,7 @@ namespace Nature.Data.GMixMarkup
                 for (Int32 i = 0; i < match.Groups["to"].Captures.Count; ++i)
                 {
                     Capture     capt        = match.Groups["to"].Captures[i];
-                    if (i > 1)
+                    if (i > 0)
                     {
                         listener.Submit(TextInfoType.Error, "Duplicate entry", this.Source, match);
                     }
@@ -134,7 +134,7 @@ namespace Nature.Data.GMixMarkup
                 for (Int32 i = 0; i < match.Groups["increment"].Captures.Count; ++i)
                 {
                     Capture     capt        = match.Groups["increment"].Captures[i];
-                    if (i > 1)
+                    if (i > 0)
                     {
                         listener.Submit(TextInfoType.Error, "Duplicate entry", this.Source, match);
                     }

@@ -89,7 +89,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["thbody"].Captures.Count; index++)
                 {
                     var capture = match.Groups["thbody"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit(TextInfoType.Error,
                             "Duplicate entry", this.Source, capture );
@@ -101,7 +101,7 @@ namespace Nature.Data.CkMarkup
                 {
                     var capture = match.Groups["fwd"].Captures[index];
                     this.FwdReaction =  new CkSynthesis(arg, capture );
-                    if( index > 1 )
+                    if( index > 0 )
                     {
                         listener.Submit(TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -112,7 +112,7 @@ namespace Nature.Data.CkMarkup
                 {
                     var capture = match.Groups["rev"].Captures[index];
                     this.RevReaction = new CkSynthesis(arg, capture );
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit(TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -374,7 +374,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["id"].Captures.Count; index++)
                 {
                     var capture = match.Groups["id"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit(TextInfoType.Error,
                             "Duplicate entry",
@@ -385,7 +385,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["coef"].Captures.Count; index++)
                 {
                     var capture = match.Groups["coef"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit(TextInfoType.Error,
                             "Duplicate entry", this.Source, match);
@@ -504,7 +504,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["a"].Captures.Count; index++)
                 {
                     var capture = match.Groups["a"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -529,7 +529,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["b"].Captures.Count; index++)
                 {
                     var capture = match.Groups["b"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -549,7 +549,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["c"].Captures.Count; index++)
                 {
                     var capture = match.Groups["c"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -679,7 +679,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["a"].Captures.Count; index++)
                 {
                     var capture = match.Groups["a"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -704,7 +704,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["b"].Captures.Count; index++)
                 {
                     var capture = match.Groups["b"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -724,7 +724,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["c"].Captures.Count; index++)
                 {
                     var capture = match.Groups["c"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -744,7 +744,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["d"].Captures.Count; index++)
                 {
                     var capture = match.Groups["d"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -879,7 +879,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["a"].Captures.Count; index++)
                 {
                     var capture = match.Groups["a"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -904,7 +904,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["b"].Captures.Count; index++)
                 {
                     var capture = match.Groups["b"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -924,7 +924,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["c"].Captures.Count; index++)
                 {
                     var capture = match.Groups["c"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -944,7 +944,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["d"].Captures.Count; index++)
                 {
                     var capture = match.Groups["d"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );
@@ -964,7 +964,7 @@ namespace Nature.Data.CkMarkup
                 for (int index = 0; index < match.Groups["e"].Captures.Count; index++)
                 {
                     var capture = match.Groups["e"].Captures[index];
-                    if (index > 1)
+                    if (index > 0)
                     {
                         listener.Submit( TextInfoType.Error,
                             "Duplicate entry", this.Source, match );

@@ -43,7 +43,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["value"].Captures.Count; i++) {
 					var capture = match.Groups["value"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;

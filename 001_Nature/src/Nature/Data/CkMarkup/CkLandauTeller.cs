@@ -43,7 +43,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["a"].Captures.Count; i++) {
 					var capture = match.Groups["a"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -56,7 +56,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["b"].Captures.Count; i++) {
 					var capture = match.Groups["b"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;

@@ -43,14 +43,14 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["id"].Captures.Count; i++) {
 					var capture = match.Groups["id"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, capture);
 					}
 					SpeciesID = arg.MapString(capture.Value);
 				}
 				for (int i = 0; i < match.Groups["order"].Captures.Count; i++) {
 					var capture = match.Groups["order"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;

@@ -43,7 +43,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["id"].Captures.Count; i++) {
 					var capture = match.Groups["id"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, capture);
 					}
 					SpeciesID = arg.MapString(capture.Value);

@@ -43,14 +43,14 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["id"].Captures.Count; i++) {
 					var capture = match.Groups["id"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, capture);
 					}
 					SpeciesID = arg.MapString(capture.Value);
 				}
 				for (int i = 0; i < match.Groups["alpha"].Captures.Count; i++) {
 					var capture = match.Groups["alpha"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -63,7 +63,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["epsilon"].Captures.Count; i++) {
 					var capture = match.Groups["epsilon"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -76,7 +76,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["mu"].Captures.Count; i++) {
 					var capture = match.Groups["mu"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -89,7 +89,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["sigma"].Captures.Count; i++) {
 					var capture = match.Groups["sigma"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -102,7 +102,7 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["zrot"].Captures.Count; i++) {
 					var capture = match.Groups["zrot"].Captures[i];
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 					double value;
@@ -116,7 +116,7 @@ namespace Nature.Data.CkMarkup
 				for (int i = 0; i < match.Groups["index"].Captures.Count; i++) {
 					var capture = match.Groups["index"].Captures[i];
 					GeometryIndex = System.Int32.Parse(capture.Value);
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}
 				}

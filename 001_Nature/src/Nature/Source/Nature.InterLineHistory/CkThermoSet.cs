@@ -93,6 +93,13 @@ namespace Nature.Data.CkMarkup {
 								listener.Submit(Nature.Text.TextInfoType.Error, "Expected real number", this.Source, capture);
 							}
 						}
+						if (m_defTempCollection.Count == 3) {
+							foreach (var form in m_thermoItemCollection) {
+								form.Tmin = form.Tmin ?? m_defTempCollection[0];
+								form.Tmid = form.Tmid ?? m_defTempCollection[1];
+								form.Tmax = form.Tmax ?? m_defTempCollection[2];
+							}
+						}
 					}
 				}
 			} finally {

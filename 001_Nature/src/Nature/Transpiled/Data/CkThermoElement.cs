@@ -60,7 +60,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["id"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, c);
@@ -83,7 +83,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["amount"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);

@@ -84,7 +84,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["phase"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, c);
@@ -98,7 +98,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["id"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, c);
@@ -121,7 +121,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["date"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, c);
@@ -135,7 +135,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["tmin"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);
@@ -164,7 +164,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["tmid"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);
@@ -193,7 +193,7 @@ namespace Nature.Data.CkMarkup
                         ++i)
                     {
                         Capture c = match.Groups["tmax"].Captures[i];
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);
@@ -224,7 +224,7 @@ namespace Nature.Data.CkMarkup
                         Capture c = match.Groups["thermo7"].Captures[i];
                         Thermo7Set
                          = new CkThermo7Approximation(arg, c);
-                        if (i > 1)
+                        if (i > 0)
                         {
                             listener
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);
@@ -258,19 +258,19 @@ namespace Nature.Data.CkMarkup
         public double? Tmin
         {
             get;
-            private set;
+            internal set;
         }
 
         public double? Tmid
         {
             get;
-            private set;
+            internal set;
         }
 
         public double? Tmax
         {
             get;
-            private set;
+            internal set;
         }
 
         public PhaseType Phase

@@ -32,7 +32,7 @@ namespace Nature.Data.CkMarkup
 				for (int i = 0; i < m.Groups["id"].Captures.Count; i++) {
 					var c = m.Groups["id"].Captures [i];
 
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit (TextInfoType.Error, "Duplicate entry", Source, c);
 					}
 
@@ -42,7 +42,7 @@ namespace Nature.Data.CkMarkup
 				for (int i = 0; i < m.Groups["value"].Captures.Count; i++) {
 					var c = m.Groups ["value"].Captures [i];
 
-					if (i > 1) {
+					if (i > 0) {
 						listener.Submit (TextInfoType.Error, "Duplicate entry", Source, m);
 					}
 	

@@ -114,6 +114,9 @@ namespace Nature.Data.CkMarkup
 
 			text = Regex.Replace (text, "\t+", m => new string (' ', m.Length));
 
+			// Fortran double precision exponents: 1.0d+03 reads as 1.0e+03
+			text = Regex.Replace (text, @"(?<=(?<![\w.])[+-]?(?:\d+\.?\d*|\.\d+))d(?=[+-]?\d)", "e");
+
 			return text;
 		}
 

@@ -24,7 +24,7 @@ namespace Nature.Data.CkMarkup
                 RegexOptions.Compiled
                 );
         public static readonly Regex StructureRegex =
-            new Regex(@"^(?:(?s)(?>\s*)(?:\breac(?:tions)?\b)(?>(?>(?>[^\r\n\S]*)(?>(?<option>\b(?>noncon|mwon|mwoff)\b)|(?<actunits>\b(?>(?>[a-z]+[^\r\n\S]*[/][^\r\n\S]*[a-z]+)|kelvins?)\b)|(?<molamountunits>\b(?>k?moles?|molecules?)\b)|(?<energyuntunits>\b(?>k?cal|joules?)\b)|(?<optiondefect>\S+)))*)(?>\s*)(?>(?>(?>(?>\s*))(?>(?<begin>(?=\S))(?>[^\r\n]+)(?>(?>(?>\s*)(?=\S)(?!(?>[^\r\n=]+)[=])(?>[^\r\n]+)(?>\s*))*)(?<reaction-begin>(?>\s*))))*)(?>\s*))$",
+            new Regex(@"^(?:(?s)(?>\s*)(?:\breac(?:tions)?\b)(?>(?>(?>[^\r\n\S]*)(?>(?<option>\b(?>noncon|mwon|mwoff)\b)|(?<actunits>\b(?>(?>[a-z]+[^\r\n\S]*[/][^\r\n\S]*[a-z]+)|kelvins?)\b)|(?<molamountunits>\b(?>molecules?|k?moles?)\b)|(?<energyuntunits>\b(?>k?cal|joules?)\b)|(?<optiondefect>\S+)))*)(?>\s*)(?>(?>(?>(?>\s*))(?>(?<begin>(?=\S))(?>[^\r\n]+)(?>(?>(?>\s*)(?=\S)(?!(?>[^\r\n=]+)[=])(?>[^\r\n]+)(?>\s*))*)(?<reaction-begin>(?>\s*))))*)(?>\s*))$",
                 RegexOptions.Compiled
                 );
         public CkReactionSet(CkTextSource source, ITextInfoEventListener listener)
@@ -71,6 +71,10 @@ namespace Nature.Data.CkMarkup
                 {
                     CkReactionSetOptions reactionSetOptions = new CkReactionSetOptions(arg, capture);
                     m_options.Add(reactionSetOptions.ReactionSetOptions);
+                }
+                foreach (Capture capture in match.Groups["optiondefect"].Captures)
+                {
+                    listener.Submit(TextInfoType.Error, "Unknown option", Source, capture);
                 }
                 for (int i = 0; i < match.Groups["actunits"].Captures.Count; i++)
                 {
