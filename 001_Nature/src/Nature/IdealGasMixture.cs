@@ -130,6 +130,10 @@ namespace Nature {
         [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IdealGasPotentialConservationLawSolver m_yhTemperatureSolver;
         [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private IdealGasPotentialConservationLawSolver m_xuTemperatureSolver;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private IdealGasPotentialConservationLawSolver m_xhTemperatureSolver;
+        [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IdealGasMolarEntropyConservationLawTemperatureSolver m_molarEntropyConservationLawTemperatureSolver;
         [NonSerialized] [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private IdealGasMolarEntropyConservationLawPressureCalculator m_molarEntropyConservationLawPressureCalculator;
@@ -402,6 +406,7 @@ namespace Nature {
                 this.m_speciesThermalDiffusionRatios.UpToDate = false;
                 this.m_speciesU.UpToDate = false;
                 this.m_speciesViscosities.UpToDate = false;
+                this.m_speciesWilkeMatrix.UpToDate = false;
                 this.m_specificCp.UpToDate = false;
                 this.m_specificCv.UpToDate = false;
                 this.m_specificF.UpToDate = false;
@@ -1244,7 +1249,7 @@ namespace Nature {
         public void Update(Pressure pressure, PressureChangeType changeType)
             => UpdatePressure(pressure.ToDouble(), changeType);
         public void Update(MassConcentration massDensity, DensityChangeType changeType) => 
-            UpdateMolarDensity((double)massDensity, changeType);
+            UpdateMolarDensity((double)massDensity / MolarMass, changeType);
         public void Update(CompressionRatio compressionRatio, CompressionType compressionType)
         {
             if (compressionRatio.Value == 1)
@@ -1350,7 +1355,9 @@ namespace Nature {
                         var solver = m_yuTemperatureSolver ?? (m_yuTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateSpecificInternalEnergyConservationLawTemperatureSolver(Model));
                         solver.Function.Configure(SpecificU, y);
                         double t = solver.Solve(this.Temperature);
-                        this.UpdateTRO(t, MassDensity);
+                        var ro = MassDensity;
+                        this.UpdateTPY(t, this.Pressure, y);
+                        this.UpdateTRO(t, ro);
                     }
                     break;
                 case MixtureCompositionUpdateType.HP:
@@ -1358,7 +1365,7 @@ namespace Nature {
                         var solver = m_yhTemperatureSolver ?? (m_yhTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateSpecificEnthalpyConservationLawTemperatureSolver(Model));
                         solver.Function.Configure(SpecificH, y);
                         var t = solver.Solve(this.Temperature);
-                        UpdateTP(t, this.Pressure);
+                        UpdateTPY(t, this.Pressure, y);
                     }
                     break;
                 default:
@@ -1371,18 +1378,20 @@ namespace Nature {
             {
                 case MixtureCompositionUpdateType.UV:
                     {
-                        var solver = m_yuTemperatureSolver ?? (m_yuTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateMolarInternalEnergyConservationLawTemperatureSolver(Model));
+                        var solver = m_xuTemperatureSolver ?? (m_xuTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateMolarInternalEnergyConservationLawTemperatureSolver(Model));
                         solver.Function.Configure(MolarU, x);
                         var t = solver.Solve(this.Temperature);
-                        this.UpdateTRO(t, MassDensity);
+                        var ro = MassDensity;
+                        this.UpdateTPX(t, this.Pressure, x);
+                        this.UpdateTRO(t, ro);
                     }
                     break;
                 case MixtureCompositionUpdateType.HP:
                     {
-                        var solver = m_yhTemperatureSolver ?? (m_yhTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateMolarEnthalpyConservationLawTemperatureSolver(Model));
+                        var solver = m_xhTemperatureSolver ?? (m_xhTemperatureSolver = IdealGasPotentialConservationLawSolver.CreateMolarEnthalpyConservationLawTemperatureSolver(Model));
                         solver.Function.Configure(MolarH, x);
                         var t = solver.Solve(this.Temperature);
-                        this.UpdateTP(t, this.Pressure);
+                        this.UpdateTPX(t, this.Pressure, x);
                     }
                     break;
                 default:

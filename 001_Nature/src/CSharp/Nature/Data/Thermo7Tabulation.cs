@@ -29,8 +29,8 @@ namespace Nature.Data {
             this.m_union = union.OrderBy(i => i.Tmin).ToArray();
             // Attach '@ref' and propagate from the center out.
             var approximation = this.m_union.Single(i => i.Tmin <= @ref.T && @ref.T <= i.Tmax);
-            approximation.Ref = @ref;
             var index = Array.IndexOf(this.m_union, approximation);
+            this.m_union[index].Ref = @ref;
             for (var i = index; i > 0; i--) {
                 this.m_union[i - 1].Ref = this.m_union[i].RefLow;
             }
