@@ -213,11 +213,12 @@ namespace Nature.Data.GMixMarkup
             
             for (acc = this.LowerLimit; acc <= this.UpperLimit; acc += getNextIncrement(acc))
             {
+                if (this.UpperLimit - acc < 1E-9 * getNextIncrement(acc)) break; // the upper limit is yielded below
                 last = acc;
                 yield return acc;
             }
             
-            if (last < this.UpperLimit)
+            if (!(last >= this.UpperLimit))
             {
                 yield return this.UpperLimit;
             }

@@ -362,7 +362,7 @@ namespace Nature.Data.GMixMarkup
 		: GMixTextFragment, Toolkit.GMix.IExpression
 	{
 		public static readonly Regex ScopeRegex = new Regex("^(?:(?s).*)$", RegexOptions.Compiled);
-		public static readonly Regex StructureRegex = new Regex("^(?:(?s)(?>\\s*)(?>(?>\\s*)(?>(?<component>(?>[[][^\\r\\n]]*[]]|[^{}\\s]+)(?>\\s*)[{].*?(?>[}]|$))|(?<defect>\\S+)))+(?>\\s*))$", RegexOptions.Compiled);
+		public static readonly Regex StructureRegex = new Regex("^(?:(?s)(?>\\s*)(?>(?>\\s*)(?>(?<component>(?>[[][^\\r\\n\\]]*[]]|[^{}\\s]+)(?>\\s*)[{].*?(?>[}]|$))|(?<defect>\\S+)))+(?>\\s*))$", RegexOptions.Compiled);
 
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private readonly List<GMixComponent> m_components = new List<GMixComponent>();

@@ -193,7 +193,7 @@ namespace Nature.Toolkit.GMix
 
 			try
 			{
-				parameterIndex = Expression.ParameterIndex(parameterName);
+				parameterIndex = Expression.ParameterIndex(parameterName?.ToLower());
 			}
 			catch (KeyNotFoundException)
 			{

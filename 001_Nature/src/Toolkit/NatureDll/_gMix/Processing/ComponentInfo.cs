@@ -434,7 +434,7 @@ namespace Nature.Toolkit.GMix
 				comp.BaseTemperature = comp.Temperature;
 			}
 
-			if (m_compressionRatioDescriptor != null)
+			if (m_compressionRatioDescriptor != null && m_compressionRatioDescriptor.IsDefined)
 			{
 				comp.CompressionRatio = DetermineCompressionRatio(projection);
 			}
