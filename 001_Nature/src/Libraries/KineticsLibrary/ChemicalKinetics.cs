@@ -60,6 +60,8 @@ namespace Nature
 		{
 			InnerIChemicalKinetics = originalChemicalKinetics;
 			Nsp = originalChemicalKinetics.Nsp;
+			Nre = originalChemicalKinetics.Nre;
+			Ntd = originalChemicalKinetics.Ntd;
 		}
 
 		/// <summary>Число химических компонентов</summary>
@@ -84,7 +86,7 @@ namespace Nature
 			{
 				var igm = mixture.Model.CreateIdealGasMixture(mixture.Model.SpeciesIDs[0]);
 				var func = new VectorFunctionDelegate((_dep, _temp) => { igm.UpdateTP(_temp, Thermodynamics.Pn); InnerIChemicalKinetics.CalcReactionExplicitTemperatureDependencies(igm, _dep); });
-				m_expTemp = m_expTemp ?? new Numerics.Tabulated((IEnumerable<ScalarFunctionDelegate>)null, 0, 10000, 0.01);
+				m_expTemp = m_expTemp ?? new Numerics.Tabulated(func, Ntd, 100, 10000, 0.01);
 			}
 
 			m_expTemp.Approximate(expTDep, mixture.Temperature);

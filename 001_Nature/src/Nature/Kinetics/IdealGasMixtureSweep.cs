@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Nature
 {
@@ -27,7 +28,7 @@ namespace Nature
         /// <returns></returns>
         public static IEnumerable<IdealGasMixtureTimePair> AsEnumerable(this IIdealGasMixtureTimeController updater, IdealGasMixture mixture, double timeStop = double.MaxValue)
         {
-            return new TimeIdealGasMixtureCollection(updater, mixture);
+            return new TimeIdealGasMixtureCollection(updater, mixture).TakeWhile(pair => pair.Time <= timeStop);
         }
     }
 }

@@ -85,7 +85,8 @@ namespace Nature.Data
 
     protected override IChemicalKinetics GetIdealGasChemicalKinetics()
     {
-      return new ChemicalKineticsNullObject(this);
+      IChemicalKinetics kinetics = new AH2004IdealGasChemicalKinetics(this, m_entitiesHeap.OfType<ChemicalReaction>().OrderBy(i => i.Ordinal));
+      return m_setupInfo.TabulateIdealGasChemicalKineticsProperties ? new ChemicalKineticsTabulated(kinetics) : kinetics;
     }
 
     public override IEnumerable<IMixtureDefinition> ParseMixtureDefinition(string mixtureDefinition)

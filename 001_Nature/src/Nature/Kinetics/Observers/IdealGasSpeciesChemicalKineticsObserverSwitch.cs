@@ -44,7 +44,8 @@ namespace Nature
                     // update
                     m_mixture.UpdateTPX(pair.Mixture.Temperature, pair.Mixture.Pressure, pair.Mixture.SpeciesMoleFractions);
 
-                    return IsValuable(m_prev.Value, new IdealGasMixtureTimePair(pair.Time, pair.LastTimeIncrement, m_mixture));
+                    if (!IsValuable(m_prev.Value, new IdealGasMixtureTimePair(pair.Time, pair.LastTimeIncrement, m_mixture)))
+                        return false;
                 }
             }
             m_prev = pair;

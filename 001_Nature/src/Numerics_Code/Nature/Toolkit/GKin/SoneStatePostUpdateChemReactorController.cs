@@ -36,6 +36,7 @@ namespace Nature.Toolkit.GKin
             }
 
             this.m_newton.Solve(this.m_yk, ref this.m_anchor);
+            this.Mixture.UpdateTPY(this.MixtureSavePoint.Temperature, this.MixtureSavePoint.Pressure, this.m_yk);
 
             return this.NextTimeIncrement;
         }
