@@ -1261,7 +1261,7 @@ namespace Nature {
                         var solver = m_isentropicCompressionTemperatureSolver ?? 
                             (m_isentropicCompressionTemperatureSolver 
                                 = new IdealGasIsentropicCompressionTemperatureSolver(this.Model));
-                        solver.Function.Configure(MolarS, this.Temperature, compressionRatio.Value, SpeciesMoleFractions);
+                        solver.Function.Configure(MolarS + R_u * PressureAtmLog, this.Temperature, compressionRatio.Value, SpeciesMoleFractions);
                         double temp = solver.Solve(this.Temperature);
                         var press = compressionRatio.Value * this.Pressure * temp / this.Temperature;
                         this.UpdateTP(temp, press);
@@ -1287,6 +1287,7 @@ namespace Nature {
                                 throw new ArgumentOutOfRangeException("compressionRatio", 
                                     $"The compression ratio must not be higher than {maxCompressionRatio}");
                             this.UpdateTP(orgT, orgP); //putting self back
+                            g = (maxCompressionRatio + 1) / (maxCompressionRatio - 1); // a polytropic index that admits this ratio
                         }
                         //Else, solve non-linear equation
                         var r = PolytropicGasRatios.CaclShockWaveRatios(new CompressionRatio((double)compressionRatio), g);
