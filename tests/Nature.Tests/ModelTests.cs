@@ -3,6 +3,9 @@ using System.Linq;
 using Nature.Data;
 using Xunit;
 
+// the tests share one model, and a model's equilibrium calculator serves one caller at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Nature.Tests
 {
     public class ModelTests
