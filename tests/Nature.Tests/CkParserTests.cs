@@ -46,7 +46,7 @@ namespace Nature.Tests
             Assert.Equal("m", falloff.ThirdBodyID);
             Assert.Equal(6.366e20 * 1e-12, falloff.Low.A, 0);
             Assert.Equal(0.8, falloff.Troe.A);
-            Assert.Equal(2, ((CkReaction[])script.ReactionSetsCollection.Single().Reactions.ToArray()).Count(r => r.IsDuplicate && r.ToString().Contains("ho2+ho2")));
+            Assert.Equal(2, ((CkReaction[])script.ReactionSetsCollection.Single().Reactions.ToArray()).Count(r => r.IsDuplicate && r.Value.Contains("ho2+ho2")));
 
             var transport = CkTransportSet.Parse(File.ReadAllText("Data/h2o2_tran.dat")).Items.Single(i => i.SpeciesID == "h2o");
             Assert.Equal(2, transport.GeometryIndex);

@@ -38,10 +38,5 @@ namespace Nature.Text
 		{
 			return Index.CompareTo(((TextFragment)obj).Index);
 		}
-
-		public override string ToString()
-		{
-			return Value;
-		}
 	}
 }
