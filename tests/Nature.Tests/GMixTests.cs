@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Nature.Data;
 using Nature.Data.GMixMarkup;
+using Nature.Text;
 using Nature.Toolkit.GMix;
 using Xunit;
 
@@ -44,6 +45,11 @@ namespace Nature.Tests
             Assert.Equal(298.15, (double)mixture.Temperature, 9);
             Assert.Equal(2e5, (double)mixture.Pressure, 6);
 
+            var kilo = Evaluate("*main{ [units] = (celsius kpascal x) O2 = 0.21 N2 = ? [T] = 26.85 [P] = 101.325 }").Single();
+            Assert.Equal(300, (double)kilo.Temperature, 9);
+            Assert.Equal(101325, (double)kilo.Pressure, 6);
+            Assert.Throws<TextFormatException>(() => Evaluate("*main{ [units] = (furlong x) N2 = 1 [T] = 300 [P] = 1 }"));
+
             var linked = Evaluate("[my fuel]{ H2 = 1 [T] = 300 [P] = 1 } *main{ [my fuel] = 0.25 O2 = ? [T] = 300 [P] = 1 }").Single();
             Assert.Equal(0.25, X(linked, "h2"), 12);
 
@@ -53,11 +59,15 @@ namespace Nature.Tests
         }
 
         [Fact]
-        public void SweepEndsAtItsUpperLimit()
+        public void SweepPointsFromRangeOrList()
         {
             var points = Evaluate("*main{ H2 = ? N2 = @param[x](from 0 to 1 step 0.1) [T] = 300 [P] = 1 }");
             Assert.Equal(11, points.Length);
             Assert.Equal(1.0, X(points.Last(), "n2"));
+            Assert.Empty(Evaluate("*main{ H2 = ? N2 = @param[x](from 0.5 to 0.1 step 0.1) [T] = 300 [P] = 1 }"));
+
+            var listed = Evaluate("*main{ N2 = 1 [T] = @param[t](300 450 600) [P] = 1 }");
+            Assert.Equal(new[] { 300.0, 450.0, 600.0 }, listed.Select(m => (double)m.Temperature));
         }
 
         [Fact]

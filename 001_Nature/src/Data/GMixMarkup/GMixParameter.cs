@@ -21,7 +21,7 @@ namespace Nature.Data.GMixMarkup
         public
         static readonly Regex ScopeRegex            = new Regex(@"^(?:(?s).*)$", RegexOptions.Compiled);
         public
-        static readonly Regex StructureRegex        = new Regex(@"^(?:(?s)(?>\s*)[[](?>\s*)(?<param>[^\s\[\]]+)(?>\s*)[]](?>\s*)[(](?>\s*)(?:(?>(?>\s*)\b(?:from)\b(?>\s*)(?>[:](?>\s*))?(?<from>\S+)(?>\s*)(?>[;,](?>\s*))?(?>\s*)\b(?:to|till)\b(?>\s*)(?>[:](?>\s*))?(?<to>\S+)(?>\s*)(?>[;,](?>\s*))?(?>\s*)\b(?:step|increment|seed)\b(?>\s*)(?>[:](?>\s*))?(?<increment>[^\s%()]+)(?>\s*)(?<percents>[%]?)(?>\s*))|(?>(?<arrayitem>[^\s,;]+)(\s+([,;](?>\s*))?(?<arrayitem>[^\s,;]+)){1,}))(?>\s*)[)](?>\s*))$", RegexOptions.Compiled);
+        static readonly Regex StructureRegex        = new Regex(@"^(?:(?s)(?>\s*)[[](?>\s*)(?<param>[^\s\[\]]+)(?>\s*)[]](?>\s*)[(](?>\s*)(?:(?>(?>\s*)\b(?:from)\b(?>\s*)(?>[:](?>\s*))?(?<from>\S+)(?>\s*)(?>[;,](?>\s*))?(?>\s*)\b(?:to|till)\b(?>\s*)(?>[:](?>\s*))?(?<to>\S+)(?>\s*)(?>[;,](?>\s*))?(?>\s*)\b(?:step|increment|seed)\b(?>\s*)(?>[:](?>\s*))?(?<increment>[^\s%()]+)(?>\s*)(?<percents>[%]?)(?>\s*))|(?>(?<arrayitem>[^\s,;()]+)(\s+([,;](?>\s*))?(?<arrayitem>[^\s,;()]+)){1,}))(?>\s*)[)](?>\s*))$", RegexOptions.Compiled);
         
         public static
         GMixParameter Parse(string            text)
@@ -149,6 +149,19 @@ namespace Nature.Data.GMixMarkup
                         listener.Submit(TextInfoType.Error, "Expected real number", this.Source, match.Groups["increment"]);
                     }
                 }
+
+                foreach (Capture capt in match.Groups["arrayitem"].Captures)
+                {
+                    Double      num         = 0;
+                    if (Double.TryParse(capt.Value, NumberStyles.Any, CultureInfo.InvariantCulture, out num))
+                    {
+                        m_items.Add(num);
+                    }
+                    else
+                    {
+                        listener.Submit(TextInfoType.Error, "Expected real number", this.Source, capt);
+                    }
+                }
             }
             catch (Exception                     exc            )
             {
@@ -160,6 +173,8 @@ namespace Nature.Data.GMixMarkup
                 TextTrace.Switch.ShouldTrace(TraceEventType.Verbose);
             }
         }
+
+        private readonly List<Double> m_items = new List<Double>();
 
         public string
         ParameterID
@@ -208,17 +223,29 @@ namespace Nature.Data.GMixMarkup
                 getNextIncrement = (Double cur) => 0.01 * cur * Increment;
             }
 
+            if (m_items.Count > 0)
+            {
+                foreach (Double item in m_items)
+                {
+                    yield return item;
+                }
+                yield break;
+            }
+
             Double  acc     = this.LowerLimit;
             Double  last    = Double.NaN;
             
             for (acc = this.LowerLimit; acc <= this.UpperLimit; acc += getNextIncrement(acc))
             {
-                if (this.UpperLimit - acc < 1E-9 * getNextIncrement(acc)) break; // the upper limit is yielded below
+                if (this.UpperLimit - acc < 1E-9 * getNextIncrement(acc))
+                {
+                    break; // the upper limit is yielded below
+                }
                 last = acc;
                 yield return acc;
             }
             
-            if (!(last >= this.UpperLimit))
+            if (this.LowerLimit <= this.UpperLimit && !(last >= this.UpperLimit))
             {
                 yield return this.UpperLimit;
             }
