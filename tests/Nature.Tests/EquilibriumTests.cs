@@ -92,7 +92,10 @@ namespace Nature.Tests
             var strong = Nitrogen(300, 101325);
             strong.Update(new CompressionRatio(7), CompressionType.Shock);
             Assert.Equal(7.0, strong.MassDensity / rho0, 1e-6);
-            Assert.Throws<ArgumentOutOfRangeException>(() => Nitrogen(300, 101325).Update(new CompressionRatio(9), CompressionType.Shock));
+            var refused = Nitrogen(300, 101325);
+            Assert.Throws<ArgumentOutOfRangeException>(() => refused.Update(new CompressionRatio(9), CompressionType.Shock));
+            Assert.Equal(300, refused.Temperature, 9);
+            Assert.Equal(101325, refused.Pressure, 6);
         }
 
         [Fact]

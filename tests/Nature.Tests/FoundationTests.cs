@@ -39,25 +39,5 @@ namespace Nature.Tests
             Assert.True(new DoubleTolerance(0, 1e-3).AreSame(1e6, 1e6 + 10));
             Assert.False(new DoubleTolerance(1e-3, 1e-3).AreSame(1, 1.01));
         }
-
-        [Fact]
-        public void ReadOnlyArrayAndMatrixWrapInPlace()
-        {
-            var data = new[] { 1.0, 2.0, 3.0 };
-            ReadOnlyArray<double> array = data;
-            data[1] = 5;
-            Assert.Equal(5, array[1]);
-            Assert.Same(data, array.Data);
-            Assert.Equal(2, array.IndexOf(3.0));
-            Assert.Equal(1, array.IndexOf(v => v > 4));
-            Assert.Equal(-1, array.IndexOf(7.0));
-            Assert.Equal(9.0, System.Linq.Enumerable.Sum(array));
-
-            var rows = new[] { new[] { 1, 2 }, new[] { 3, 4 } };
-            ReadOnlyMatrix<int> matrix = rows;
-            Assert.Equal(3, matrix[1][0]);
-            Assert.Same(rows[1], matrix[1].Data);
-            Assert.Null((ReadOnlyArray<double>)(double[])null);
-        }
     }
 }

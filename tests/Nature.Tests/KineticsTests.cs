@@ -75,10 +75,16 @@ namespace Nature.Tests
             Assert.Equal(2.0e9 * 1e-6 * 1500 * Math.Exp(-18000 * 4.1868 / ModelTests.R / 1500), mixture.ReactionReverseConstants[1], 1e-9 * mixture.ReactionReverseConstants[1]);
 
             var tabulated = CkUtil.LoadModel(new ModelSetupInfo { TabulateIdealGasChemicalKineticsProperties = true }, "Data/h2o2.inp", "Data/h2o2_tran.dat");
-            var direct = Mixture(Model, 1234.5, 101325).SpeciesChemicalNetProductionRates;
-            var approximated = Mixture(tabulated, 1234.5, 101325).SpeciesChemicalNetProductionRates;
-            for (int k = 0; k < Model.Nsp; k++)
-                Assert.Equal(direct[k], approximated[k], 1e-2 * Math.Abs(direct[k]) + 1e-9);
+            foreach (var t in new[] { 700.35, 1000.93 }) // between grid points
+            {
+                var direct = Mixture(Model, t, 101325);
+                var approximated = Mixture(tabulated, t, 101325);
+                for (int r = 0; r < Model.Nre; r++)
+                {
+                    Assert.Equal(direct.ReactionForwardConstants[r], approximated.ReactionForwardConstants[r], 5e-3 * direct.ReactionForwardConstants[r]);
+                    Assert.Equal(direct.ReactionReverseConstants[r], approximated.ReactionReverseConstants[r], 5e-3 * direct.ReactionReverseConstants[r]);
+                }
+            }
         }
 
         [Fact]
@@ -91,7 +97,14 @@ namespace Nature.Tests
             var observerSwitch = IdealGasMixtureTimePairObserverSwitch.Create(d => d.TemperatureAbsDiff > 100);
             int valuable = 0;
             var observer = new IdealGasMixtureTimePairAggregateObserver();
-            observer.Add(pair => { if (observerSwitch.IsValuable(pair)) valuable++; });
+            double reported = double.NaN;
+            observer.Add(pair =>
+            {
+                if (!observerSwitch.IsValuable(pair)) return;
+                Assert.False(Math.Abs(pair.Mixture.Temperature - reported) <= 100, $"{pair.Time} s: a change below the threshold was reported");
+                reported = pair.Mixture.Temperature;
+                valuable++;
+            });
             IdealGasMixtureTimePair last = default(IdealGasMixtureTimePair);
             foreach (var pair in controller.AsEnumerable(mixture, 1e-3))
             {

@@ -1283,10 +1283,10 @@ namespace Nature {
                             double orgT = this.Temperature, orgP = this.Pressure, orgRho = MassDensity;
                             UpdateTemperature(1E4, TemperatureChangeType.ShockCompression);
                             maxCompressionRatio = MassDensity / orgRho;
+                            this.UpdateTP(orgT, orgP); //putting self back
                             if (compressionRatio.Value > maxCompressionRatio) //input too large, we've reached it's limit
                                 throw new ArgumentOutOfRangeException("compressionRatio", 
                                     $"The compression ratio must not be higher than {maxCompressionRatio}");
-                            this.UpdateTP(orgT, orgP); //putting self back
                             g = (maxCompressionRatio + 1) / (maxCompressionRatio - 1); // a polytropic index that admits this ratio
                         }
                         //Else, solve non-linear equation

@@ -12,7 +12,7 @@ namespace Nature.Data
   /// </summary>
   public class AH2004IdealGasChemicalKinetics : IChemicalKinetics
   {
-    /// <summary>The temperature-only values of a reaction: kf(T), k0(T) (fall-off) and Kc(T) or the REV constant.</summary>
+    /// <summary>The temperature-only values of a reaction, as natural logarithms (linear to interpolate): kf(T), k0(T) (fall-off) and Kc(T) or the REV constant.</summary>
     private const int TDepPerReaction = 3;
 
     private struct Reagent
@@ -70,9 +70,9 @@ namespace Nature.Data
 
     public int ReactionCount { get { return Nre; } }
 
-    private static double Arrhenius(ArrheniusParameters k, double t)
+    private static double LogArrhenius(ArrheniusParameters k, double t)
     {
-      return k.A * Math.Pow(t, k.B) * Math.Exp(-k.C / t);
+      return Math.Log(k.A) + k.B * Math.Log(t) - k.C / t;
     }
 
     public void CalcReactionExplicitTemperatureDependencies(IdealGasMixture mixture, double[] expTDep)
@@ -84,17 +84,17 @@ namespace Nature.Data
       for (int r = 0; r < Nre; r++)
       {
         var reaction = m_reactions[r];
-        expTDep[TDepPerReaction * r] = Arrhenius(reaction.Fwd, t);
-        expTDep[TDepPerReaction * r + 1] = reaction.Low == null ? 0.0 : Arrhenius(reaction.Low, t);
+        expTDep[TDepPerReaction * r] = LogArrhenius(reaction.Fwd, t);
+        expTDep[TDepPerReaction * r + 1] = reaction.Low == null ? 0.0 : LogArrhenius(reaction.Low, t);
         double third = 0.0;
         if (reaction.Rev != null)
-          third = Arrhenius(reaction.Rev, t);
+          third = LogArrhenius(reaction.Rev, t);
         else if (reaction.IsReversible)
         {
           double dg = 0.0; // standard Gibbs energy change / RT
           foreach (var i in reaction.Reagents)
             dg += (i.RevCoefficient - i.FwdCoefficient) * g[i.Index];
-          third = Math.Exp(-dg) * Math.Pow(c0, reaction.StoichiometricChange); // Kc
+          third = -dg + reaction.StoichiometricChange * Math.Log(c0); // ln Kc
         }
         expTDep[TDepPerReaction * r + 2] = third;
       }
@@ -116,14 +116,14 @@ namespace Nature.Data
       for (int r = 0; r < Nre; r++)
       {
         var reaction = m_reactions[r];
-        var kinf = tdep[TDepPerReaction * r];
+        var kinf = Math.Exp(tdep[TDepPerReaction * r]);
         if (reaction.Low == null)
         {
           fwd[r] = kinf;
           continue;
         }
         var m = reaction.FallOffSpecies < 0 ? ThirdBodyConcentration(reaction, c) : c[reaction.FallOffSpecies];
-        var pr = tdep[TDepPerReaction * r + 1] * m / kinf;
+        var pr = Math.Exp(tdep[TDepPerReaction * r + 1]) * m / kinf;
         fwd[r] = kinf * pr / (1.0 + pr) * FallOffFactor(reaction, t, pr);
       }
     }
@@ -159,7 +159,7 @@ namespace Nature.Data
       {
         var reaction = m_reactions[r];
         var third = tdep[TDepPerReaction * r + 2];
-        rev[r] = reaction.Rev != null ? third : reaction.IsReversible ? fwd[r] / third : 0.0;
+        rev[r] = reaction.Rev != null ? Math.Exp(third) : reaction.IsReversible ? fwd[r] / Math.Exp(third) : 0.0;
       }
     }
 

@@ -39,7 +39,6 @@ namespace Nature
                     {
                         // create new
                         m_mixture = pair.Mixture.Model.CreateIdealGasMixture();
-                        return true;
                     }
                     // update
                     m_mixture.UpdateTPX(pair.Mixture.Temperature, pair.Mixture.Pressure, pair.Mixture.SpeciesMoleFractions);
