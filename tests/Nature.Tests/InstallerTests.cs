@@ -11,7 +11,8 @@ namespace Nature.Tests
         [Fact]
         public void EmbedsTheModuleFilesUnderTheNamesCopyResourcesReads()
         {
-            var installer = Path.Combine("..", "..", "..", "..", "..", "002_NaturePSInstaller", "src", "NaturePS.Installer", "build", "bin", "Debug", "net48", "NaturePS.Installer.exe");
+            var configuration = new DirectoryInfo(System.AppContext.BaseDirectory).Parent.Name; // bin/<configuration>/net10.0
+            var installer = Path.Combine("..", "..", "..", "..", "..", "002_NaturePSInstaller", "src", "NaturePS.Installer", "build", "bin", configuration, "net48", "NaturePS.Installer.exe");
             using (var pe = new PEReader(File.OpenRead(installer)))
             {
                 var metadata = pe.GetMetadataReader();

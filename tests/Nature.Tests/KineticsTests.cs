@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Nature.Data;
 using Nature.Toolkit.GKin;
 using Xunit;
@@ -57,7 +58,10 @@ namespace Nature.Tests
             var high = at(1e15);
             Assert.Equal(high[2], high[0], 0.02 * high[2]);
             var mid = at(101325);
-            Assert.InRange(mid[0], 0.05 * Math.Min(mid[1], mid[2]), Math.Min(mid[1], mid[2]));
+            // TROE/0.8 1.0E-30 1.0E+30/: Fcent = 0.2 exp(-T/1e-30) + 0.8 exp(-T/1e30) = 0.8
+            double pr = mid[1] / mid[2], logFcent = Math.Log10(0.8), x = Math.Log10(pr) - 0.4 - 0.67 * logFcent;
+            var f1 = x / (0.75 - 1.27 * logFcent - 0.14 * x);
+            Assert.Equal(mid[2] * pr / (1 + pr) * Math.Pow(10, logFcent / (1 + f1 * f1)), mid[0], 1e-9 * mid[0]);
             Assert.Equal(1.0, mid[3], 12);
         }
 
@@ -88,7 +92,7 @@ namespace Nature.Tests
         }
 
         [Fact]
-        public void ConstantVolumeIgnition()
+        public async Task ConstantVolumeIgnition()
         {
             var mixture = Model.CreateIdealGasMixture("H2 = 0.2 O2 = 0.1 AR = 0.7");
             mixture.UpdateTP(1200, 101325);
@@ -106,11 +110,16 @@ namespace Nature.Tests
                 valuable++;
             });
             IdealGasMixtureTimePair last = default(IdealGasMixtureTimePair);
-            foreach (var pair in controller.AsEnumerable(mixture, 1e-3))
+            var run = Task.Run(() =>
             {
-                observer.OnNext(last = pair);
-                Assert.Equal(1.0, pair.Mixture.SpeciesMassFractions.Sum(), 9);
-            }
+                foreach (var pair in controller.AsEnumerable(mixture, 1e-3).Take(50000)) // about 23000 steps
+                {
+                    observer.OnNext(last = pair);
+                    Assert.Equal(1.0, pair.Mixture.SpeciesMassFractions.Sum(), 9);
+                }
+            });
+            Assert.True(run == await Task.WhenAny(run, Task.Delay(TimeSpan.FromMinutes(2))), "the run did not end"); // a broken run fails, it does not hang
+            await run;
             Assert.InRange(last.Time, 1e-4, 1e-3); // timeStop ends the run
             Assert.True(last.Mixture.Temperature > 2500);
             Assert.Equal(u, last.Mixture.SpecificU, 1e-6 * Math.Abs(u));

@@ -104,7 +104,7 @@ namespace Nature.Tests
             var mixture = CkUtil.CreateIdealGasMixture("O2", "Data/h2o2.inp", "Data/h2o2_tran.dat");
             Assert.Equal(0.031998, mixture.MolarMass, 6);
             Assert.Equal(Model.Nsp, Model.CreateIdealGasMixture().SpeciesMoleFractions.Count(v => v > 0));
-            Assert.ThrowsAny<Exception>(() => Model.CreateIdealGasMixture("CH4"));
+            Assert.Throws<Nature.Text.TextFormatException>(() => Model.CreateIdealGasMixture("CH4")); // no species of the model: read as GMix, a bare word
         }
 
         [Fact]

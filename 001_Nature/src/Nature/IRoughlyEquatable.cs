@@ -4,10 +4,7 @@ namespace Nature
     {
         bool IsSame<TTolerance>(TType other, TTolerance tolerance) where TTolerance : ITolerance<TValue>;
     }
-}
 
-namespace Nature
-{
     public interface IRoughlyEquatable<TType> : IRoughlyEquatable<TType, double>
     {
     }
