@@ -86,9 +86,12 @@ namespace Nature.PSSetup
                     });              
                     return true;
                 }
-                UpgradePSVersionPanel.Visibility = System.Windows.Visibility.Visible;
-                UpdateProfileCheckBox.Visibility = System.Windows.Visibility.Collapsed;
-                InstallationPanel.Visibility = System.Windows.Visibility.Collapsed;                
+                this.Dispatcher.BeginInvoke( (Action) delegate
+                {
+                    UpgradePSVersionPanel.Visibility = System.Windows.Visibility.Visible;
+                    UpdateProfileCheckBox.Visibility = System.Windows.Visibility.Collapsed;
+                    InstallationPanel.Visibility = System.Windows.Visibility.Collapsed;
+                });
                 return false;
             }
         }
