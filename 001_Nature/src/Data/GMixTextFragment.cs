@@ -75,7 +75,7 @@ namespace Nature.Data.GMixMarkup
         get
         {
           var result = new StringBuilder();
-          foreach (var res in this.Stack)
+          foreach (var res in System.Linq.Enumerable.Reverse(this.Stack))
           {
             result.AppendFormat("/{0}", res);
           }

@@ -1542,7 +1542,7 @@ namespace Nature {
             while (i < mixtureDefinition.X.Length)
             {
                 int sIndex = Model.GetSpeciesIndex(mixtureDefinition.SpeciesIDs[i], -1);
-                moleFractions[sIndex] = mixtureDefinition.X[i];
+                if (sIndex >= 0) moleFractions[sIndex] = mixtureDefinition.X[i];
                 i++;
             }
             m_speciesMoleFractions.Assign(moleFractions);

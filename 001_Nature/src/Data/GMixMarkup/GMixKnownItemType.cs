@@ -27,7 +27,7 @@ namespace Nature.Data.GMixMarkup
         public
         static readonly Regex EquivalenceRatioRegex            = new Regex(@"^\s*(?:eq(?>uivalence)?\s*ratio|er)\s*$", RegexOptions.Compiled);
         public
-        static readonly Regex MixtureFractionRegex             = new Regex(@"^\s*(?:mix(?>ture)?\s*frac(>?tion)?|mf|z)\s*$", RegexOptions.Compiled);
+        static readonly Regex MixtureFractionRegex             = new Regex(@"^\s*(?:mix(?>ture)?\s*frac(?>tion)?|mf|z)\s*$", RegexOptions.Compiled);
 
         public
         GMixKnownItemType(GMixTextSource                    source                ,

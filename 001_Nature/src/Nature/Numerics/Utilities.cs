@@ -48,7 +48,7 @@ namespace Nature.Numerics
 
         public static double Factorial(int p)
         {
-            double d = p;
+            double d = p > 1 ? p : 1;
             while ((p = p - 1) > 1)
                 d *= p;
             return d;

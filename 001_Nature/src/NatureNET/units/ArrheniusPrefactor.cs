@@ -257,6 +257,7 @@ namespace Nature
         /// </summary>
         public bool Equals(ArrheniusPrefactor other)
         {
+            if (ReactionOrder != other.ReactionOrder) return false;
             OnProcessingOtherObject(other);
 
             other.Apply(LengthUnits);

@@ -95,6 +95,6 @@ namespace Nature.Data.CkMarkup
 
 		// StructureRegex
 		public static readonly System.Text.RegularExpressions.Regex StructureRegex = new System.Text.RegularExpressions.Regex(
-			@"^(?:\s*(?<a>\S+)\s*(?<b>\S+)\s*)$",
+			@"^(?:\s*(?<a>\S+)\s+(?<b>\S+)\s*)$",
 			System.Text.RegularExpressions.RegexOptions.Compiled);}
 }

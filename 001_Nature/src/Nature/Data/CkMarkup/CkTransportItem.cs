@@ -115,7 +115,13 @@ namespace Nature.Data.CkMarkup
 				}
 				for (int i = 0; i < match.Groups["index"].Captures.Count; i++) {
 					var capture = match.Groups["index"].Captures[i];
-					GeometryIndex = System.Int32.Parse(capture.Value);
+					int index;
+					if (System.Int32.TryParse(capture.Value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out index)) {
+						GeometryIndex = index;
+					}
+					else {
+						listener.Submit(Nature.Text.TextInfoType.Error, "Expected integer number", Source, match.Groups["index"]);
+					}
 					if (i > 0) {
 						listener.Submit(Nature.Text.TextInfoType.Error, "Duplicate entry", Source, match);
 					}

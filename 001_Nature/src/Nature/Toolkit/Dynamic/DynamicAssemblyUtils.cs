@@ -64,6 +64,7 @@ namespace Nature.Toolkit
 
                 // Compile the assembly
                 CompilerResults results = codeProvider.CompileAssemblyFromSource(parameters, sources);
+                codeProvider.Dispose();
                 if (results.Errors.HasErrors)
                 {
                     // Throw with all compiler errors if compilation failed.

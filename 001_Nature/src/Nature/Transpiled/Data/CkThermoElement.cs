@@ -92,7 +92,7 @@ namespace Nature.Data.CkMarkup
                         if (
                             Double
                                 .TryParse(
-                                    c.Value,
+                                    c.Value.Replace('d', 'e'),
                                     NumberStyles.Any,
                                     CultureInfo.InvariantCulture,
                                     out d))

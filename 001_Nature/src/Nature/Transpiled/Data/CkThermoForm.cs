@@ -230,6 +230,11 @@ namespace Nature.Data.CkMarkup
                                 .Submit(TextInfoType.Error, "Duplicate entry", Source, match);
                         }
                     }
+                    if (match.Groups["defect"].Success)
+                    {
+                        listener
+                            .Submit(TextInfoType.Error, "Expected thermo coefficients", this);
+                    }
                 }
             }
             catch (Exception ex)

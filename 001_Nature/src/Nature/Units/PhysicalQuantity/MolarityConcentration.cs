@@ -192,7 +192,7 @@ namespace Nature
 
       #region IEquatable imlementation
 
-      // Equality is quantity-specific and in this case converts the other value to the length and molar amount units of the current value
+      // Equality is quantity-specific and in this case compares both values in the base length and molar amount units, as GetHashCode does
       /// <summary>
       /// Indicates whether current object is equal to another object of the same type.
       /// </summary>
@@ -202,7 +202,7 @@ namespace Nature
       {
          other.Apply(this.LengthUnits);
          other.Apply(this.MolarAmountUnits);
-         return this.Value == other.Value;
+         return (double)this == (double)other;
       }
 
       #endregion

@@ -53,7 +53,7 @@ namespace Nature.Data.CkMarkup
                 {
                     StringBuilder path = new StringBuilder();
 
-                    foreach (var s in Stack){path.AppendFormat("/{0}", s);}
+                    foreach (var s in System.Linq.Enumerable.Reverse(Stack)){path.AppendFormat("/{0}", s);}
                     return path.ToString();
                 }
             }

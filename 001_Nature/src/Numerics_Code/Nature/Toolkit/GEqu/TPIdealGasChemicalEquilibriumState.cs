@@ -327,11 +327,11 @@ namespace Nature.Toolkit.GEqu
 
             set
             {
-                this.m_compositionInitialized = true;
                 if (value.Length != this.Nsp)
                 {
                     throw new ArgumentException("value.Length != Nsp");
                 }
+                this.m_compositionInitialized = true;
 
                 bool changed = false;
                 for (int j = 0; j < this.Nsp; j++)
