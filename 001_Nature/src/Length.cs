@@ -67,7 +67,7 @@ namespace Nature
 
             double result = 0.0;
 			LengthUnits units;
-			if (Double.TryParse(valueCapture.Value,
+			if (Double.TryParse(valueCapture.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture,
 								out result) &&
                 Nature.Units.TryParse(unitsCapture.Value,
 								   out units))

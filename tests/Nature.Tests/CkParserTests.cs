@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Nature.Data;
@@ -53,6 +54,17 @@ namespace Nature.Tests
             Assert.Equal(572.4, transport.Epsilon);
             Assert.Equal(2.605, transport.Sigma);
             Assert.Equal(1.844, transport.Mu);
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("tr-TR"); // "SPECIES" lowers to a dotless i here
+            try
+            {
+                Assert.Equal(23, Reactions(CkScript.Parse(File.ReadAllText("Data/h2o2.inp"))).Length);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -107,6 +119,8 @@ namespace Nature.Tests
 
             var duplicate = Assert.Throws<TextFormatException>(() => CkScript.Parse(Mechanism("", "H+O2=>O+OH 1.0E+13 0.0 0.0\n REV /1.0E+12 0.0 0.0/ REV /2.0E+12 0.0 0.0/")));
             Assert.Contains(duplicate.Errors, e => e.Message == "Duplicate entry");
+
+            Assert.Throws<TextFormatException>(() => CkScript.Parse(Mechanism("", "H+H(+M)<=>H2(+M) 1.0E+12 0.0 0.0\n LOW/1.0E+18 -1.0 0.0/\n TROE/0.5 100/"))); // two of three numbers
         }
     }
 }

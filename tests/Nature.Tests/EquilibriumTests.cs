@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Nature.Toolkit.GEqu;
 using Xunit;
 
 namespace Nature.Tests
@@ -55,6 +56,14 @@ namespace Nature.Tests
             tv.Update(ChemicalEquilibriumTransformType.TV);
             Assert.Equal(rho, tv.MassDensity, 1e-6 * rho);
             Assert.True(tv.Pressure < 101325);
+            IChemicalEquilibriumState state = new TVIdealGasChemicalEquilibriumState(ModelTests.Model);
+            var x0 = StoichiometricHydrogenAir(2500, 101325).SpeciesMoleFractions.ToArray();
+            for (int k = 0; k < 2; k++) // the same state again after DropState
+            {
+                state.T = 2500; state.P = 101325; state.X = x0;
+                Assert.Equal(tv.Pressure, state.P, 1e-6 * tv.Pressure);
+                state.DropState();
+            }
 
             var uv = StoichiometricHydrogenAir(1000, 101325);
             var u = uv.SpecificU;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Nature.Data;
 using Nature.Data.GMixMarkup;
 using Nature.Text;
@@ -52,9 +53,12 @@ namespace Nature.Tests
 
             var linked = Evaluate("[my fuel]{ H2 = 1 [T] = 300 [P] = 1 } *main{ [my fuel] = 0.25 O2 = ? [T] = 300 [P] = 1 }").Single();
             Assert.Equal(0.25, X(linked, "h2"), 12);
+            var component = GMixExpression.Parse("*main{ N2 = 1 }").Components.Single();
+            Assert.Equal(1.0, ((IRhsValue)((IComponent)component)[component.Items.Single().Lhs]).Value);
 
             Assert.Throws<MixBadConditionedCompositionException>(() => Evaluate("*main{ H2 = 0.5 N2 = 0.4 [T] = 300 [P] = 1 }"));
-            Assert.Throws<MixCycleReferenceExceptioncs>(() => Evaluate("a{ [b] = 1 H2 = ? [T] = 300 [P] = 1 } b{ [a] = 1 N2 = ? [T] = 300 [P] = 1 } *main{ [a] = 1 [T] = 300 [P] = 1 }"));
+            var cycle = Assert.Throws<MixCycleReferenceExceptioncs>(() => Evaluate("a{ [b] = 1 H2 = ? [T] = 300 [P] = 1 } b{ [a] = 1 N2 = ? [T] = 300 [P] = 1 } *main{ [a] = 1 [T] = 300 [P] = 1 }"));
+            Assert.Equal("a > b > a", cycle.Display(" > "));
             Assert.Throws<ArgumentException>(() => Evaluate("main{ H2 = 1 [T] = 300 [P] = 1 }"));
         }
 
@@ -65,9 +69,16 @@ namespace Nature.Tests
             Assert.Equal(11, points.Length);
             Assert.Equal(1.0, X(points.Last(), "n2"));
             Assert.Empty(Evaluate("*main{ H2 = ? N2 = @param[x](from 0.5 to 0.1 step 0.1) [T] = 300 [P] = 1 }"));
+            var fromZero = new GMixExpressionAdapter("*main{ H2 = ? N2 = @param[x](from 0 to 1 step 10%) [T] = 300 [P] = 1 }", Heap)["main"];
+            Assert.Equal(new[] { 0.0, 1.0 }, fromZero.Cast<IMixtureDefinition>().Take(3).Select(m => X(m, "n2"))); // a step of 10 % of 0 does not advance
 
             var listed = Evaluate("*main{ N2 = 1 [T] = @param[t](300 450 600) [P] = 1 }");
             Assert.Equal(new[] { 300.0, 450.0, 600.0 }, listed.Select(m => (double)m.Temperature));
+
+            var xml = new MixProjectionCollection(GMixExpression.Parse("*main{ H2 = ? N2 = @param[x](0.2 0.4) [T] = 300 [P] = 1 }"), Heap).ToXElement();
+            var projections = xml.Element("Components").Element("Component").Elements("X").ToList();
+            Assert.Equal(2, projections.Count);
+            Assert.Equal(0.4, (double)projections[1].Elements("X").Single(e => (string)e.Attribute("ID") == "n2"));
         }
 
         [Fact]
@@ -77,6 +88,7 @@ namespace Nature.Tests
             var model = ModelTests.Model;
             Func<string, double, double> h = (sp, t) => { var m = model.CreateIdealGasMixture(sp); m.UpdateTP(t, 101325); return m.MolarH; };
             var t2 = (double)mixed.Temperature;
+            Assert.Equal(t2, model.CreateIdealGasMixture("a{ H2 = 1 [T] = 300 [P] = 1 } b{ N2 = 1 [T] = 600 [P] = 1 } *main{ [a] = 0.5 [b] = 0.5 [T] = ? }").Temperature, 9); // default pressure
             Assert.Equal(0.5 * h("H2", 300) + 0.5 * h("N2", 600), 0.5 * h("H2", t2) + 0.5 * h("N2", t2), 1e-3);
         }
 

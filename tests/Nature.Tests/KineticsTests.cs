@@ -125,5 +125,16 @@ namespace Nature.Tests
             Assert.Equal(u, last.Mixture.SpecificU, 1e-6 * Math.Abs(u));
             Assert.InRange(valuable, 10, 30);
         }
+
+        [Fact]
+        public void AsyncObserverFaultReachesCompletion()
+        {
+            var observer = new IdealGasMixtureTimePairAggregateObserver();
+            int calls = 0;
+            observer.Add(pair => { if (calls++ == 0) throw new InvalidOperationException("first call fails"); });
+            observer.OnNextAsync(default(IdealGasMixtureTimePair));
+            observer.OnNextAsync(default(IdealGasMixtureTimePair));
+            Assert.Equal("first call fails", Assert.Throws<InvalidOperationException>(() => observer.OnCompleted()).Message);
+        }
     }
 }

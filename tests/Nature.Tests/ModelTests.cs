@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading.Tasks;
 using Nature.Data;
 using Xunit;
 
@@ -55,6 +57,7 @@ namespace Nature.Tests
             Assert.Equal(0.0259, n2.ThermalConductivity, 3);
             int i = Model.GetSpeciesIndex("n2");
             Assert.Equal(2.0e-5, n2.SpeciesSelfDiffusivities[i], 5);
+            Assert.Equal(2.2e-5, n2.Diffusivity, 6); // thermal diffusivity k / (rho cp): 0.0259 / (1.138 * 1040)
             n2.UpdateTP(1000, 101325);
             Assert.Equal(4.0e-5, n2.Viscosity, 5);
 
@@ -115,6 +118,26 @@ namespace Nature.Tests
             foreach (var t in new[] { 350.0, 600.0, 950.0 })
                 Assert.Equal(N2Cp(t), thermo.Cp(t), 3);
             Assert.Equal(0.0, thermo.H(298.15), 6);
+            var copy = new Thermo7Range();
+            thermo.Ranges[0].CopyTo(ref copy);
+            Assert.Equal(thermo.Ranges[0].A3, copy.A3);
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var ck = Thermo7Approximation.FromCpValues(new ThermoRef(298.15, N2Cp(298.15) * R, 0.0, 191.6), temperatures, N2Cp).ToString("CK", null);
+                Assert.DoesNotContain(",", ck);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            // a single sample above 1000 K: its range is built, the build ends
+            var sparse = Task.Run(() => CkUtil.BuildThermo7FromCp("n2", new ThermoRef(298.15, N2Cp(298.15) * R, 0.0, 191.6), temperatures.Where(t => t < 1000).Concat(new[] { 1500.0 }), N2Cp));
+            Assert.True(sparse.Wait(TimeSpan.FromMinutes(1)), "the build did not end");
+            Assert.Equal(new[] { 1000.0, 1500.0 }, new[] { sparse.Result.Ranges.Last().Tmin, sparse.Result.Ranges.Last().Tmax });
         }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace Nature.Text
 	[DebuggerDisplay("Length: {Length}")]
 	public class TextSource : IDeserializationCallback, IEnumerable<TextSource.PositionView>
 	{
+		[NonSerialized]
 		private Task<Position[]> m_calcPositionsTask;
 		private string m_adaptedText;
 
@@ -115,7 +116,7 @@ namespace Nature.Text
 			for (Match m = regex.Match(OriginalText); m.Success; m = m.NextMatch())
 			{
 				if (++count == lineNumber)
-					return m.Value;
+					return m.Value.TrimEnd('\r');
 			}
 			return null;
 		}
@@ -127,6 +128,7 @@ namespace Nature.Text
 
 		void IDeserializationCallback.OnDeserialization(object sender)
 		{
+			PreInitialize(OriginalText);
 		}
 
 		IEnumerator<PositionView> IEnumerable<PositionView>.GetEnumerator()

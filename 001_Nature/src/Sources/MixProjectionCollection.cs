@@ -92,7 +92,7 @@ namespace Nature.Toolkit.GMix
                     var xCo = new XElement("X");
                     xEl.Add(xCo);
                     for (int j = 0; j < co.X.Length; j++)
-                        xEl.Add(new XElement("X", new XAttribute("ID", SpeciesIDs[j]), co.X[j]));
+                        xCo.Add(new XElement("X", new XAttribute("ID", SpeciesIDs[j]), co.X[j]));
                 }
 
             }

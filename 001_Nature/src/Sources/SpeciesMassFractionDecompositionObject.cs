@@ -33,6 +33,7 @@ namespace Nature.Toolkit
             for (int i = 0; i < Nsp; i++)
             {
                 m_y0[i] /= sum;
+                m_yCurrent[i] = (double)m_y0[i];
             }
         }
 
@@ -69,14 +70,14 @@ namespace Nature.Toolkit
                     yy = 1;
                 }
                 sum += yy;
-                m_dyTotal[i] += dyy;
+                m_dyTotal[i] = dyy;
             }
 
 
             for (int i = 0; i < Nsp; i++)
             {
-                var dyy = (double)(m_dyTotal[i] /= sum);
-                m_yCurrent[i] = (double)m_y0[i] + dyy;
+                var dyy = m_dyTotal[i];
+                m_yCurrent[i] = (double)((m_y0[i] + dyy) / sum);
                 
              }
             

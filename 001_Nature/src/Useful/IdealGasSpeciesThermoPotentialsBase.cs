@@ -49,7 +49,7 @@ namespace Nature
         #region MOLAR BASED METHODS
 
         /// <summary>
-        /// Gets the molar specific heats of chemical species in the mixture at constant pressure [J/(kmol.K)].</summary>
+        /// Gets the molar specific heats of chemical species in the mixture at constant pressure [J/(mol.K)].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="cp">Defines the array of specific heat values for each species.</param>
         public virtual
@@ -66,7 +66,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar specific heats of chemical species in the mixture at constant volume [J/(kmol.K)].</summary>
+        /// Gets the molar specific heats of chemical species in the mixture at constant volume [J/(mol.K)].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="cv">Defines the array of specific heat values for each species.</param>
         public virtual
@@ -83,7 +83,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar entropy of chemical species in the mixture [J/(kmol.K)].</summary>
+        /// Gets the molar entropy of chemical species in the mixture [J/(mol.K)].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="s">Defines the array of entropy values for each species.</param>
         public virtual
@@ -100,7 +100,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar enthalpy of chemical species in the mixture [J/kmol].</summary>
+        /// Gets the molar enthalpy of chemical species in the mixture [J/mol].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="h">Defines the array of enthalpy values for each species.</param>
         public virtual
@@ -118,7 +118,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar internal energy of chemical species in the mixture [J/kmol].</summary>
+        /// Gets the molar internal energy of chemical species in the mixture [J/mol].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="u">Defines the array of internal energy values for each species.</param>
         public virtual
@@ -136,7 +136,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar Gibbs potential of chemical species in the mixture [J/kmol].</summary>
+        /// Gets the molar Gibbs potential of chemical species in the mixture [J/mol].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="g">Defines the array of gibbs potential values for each species.</param>
         public virtual
@@ -154,7 +154,7 @@ namespace Nature
         }
 
         /// <summary>
-        /// Gets the molar Helmholtz potential of chemical species in the mixture [J/kmol].</summary>
+        /// Gets the molar Helmholtz potential of chemical species in the mixture [J/mol].</summary>
         /// <param name="temperature">Defines the temperature [K].</param>
         /// <param name="f">Defines the array of Helmholtz potential values for each species.</param>
         public virtual

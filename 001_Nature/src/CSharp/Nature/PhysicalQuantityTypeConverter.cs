@@ -40,7 +40,7 @@ namespace Nature
 
 				double value = 0;
 				object units = null;
-				if (double.TryParse(valueCapture.Value, out value) &&
+				if (double.TryParse(valueCapture.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) &&
 					Units.TryParse(unitsCapture.Value, out units))
 				{
 					if (units is EnergyUnits)

@@ -40,7 +40,7 @@ namespace Nature.Data
       this.A7 = other.A7;
     }
 
-    public void CopyTo(Thermo7Range other)
+    public void CopyTo(ref Thermo7Range other)
     {
       other.Tmin = this.Tmin;
       other.Tmax = this.Tmax;

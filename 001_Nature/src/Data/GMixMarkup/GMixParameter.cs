@@ -243,6 +243,10 @@ namespace Nature.Data.GMixMarkup
                 }
                 last = acc;
                 yield return acc;
+                if (!(getNextIncrement(acc) > 0))
+                {
+                    break; // a step that does not advance ends the range
+                }
             }
             
             if (this.LowerLimit <= this.UpperLimit && !(last >= this.UpperLimit))

@@ -178,7 +178,7 @@ namespace Nature.Data.GMixMarkup
 
 		Toolkit.GMix.IRhs Nature.Toolkit.GMix.IComponent.this[Toolkit.GMix.ILhs lhs]
 		{
-			get { return m_equations[lhs]; }
+			get { return (m_equations ?? (m_equations = Items.ToDictionary(i => i.Lhs, i => i.Rhs)))[lhs]; }
 		}
 
 		#endregion

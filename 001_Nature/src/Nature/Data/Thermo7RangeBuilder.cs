@@ -74,7 +74,8 @@ namespace Nature.Data
 				var relativeError = error / Math.Abs(actualValue);
 
 				AbsoluteDeviation = Math.Max(AbsoluteDeviation, error);
-				RelativeDeviation = Math.Max(RelativeDeviation, relativeError);
+				if (actualValue != 0.0)
+					RelativeDeviation = Math.Max(RelativeDeviation, relativeError);
 			}
 
 			var thermo7 = CreateNewItem(decomposition);
@@ -110,6 +111,8 @@ namespace Nature.Data
 				return null;
 
 			range = (from t in temperatures select new { T = t, Value = m_valuesLookup[t] }).ToDictionary(i => i.T, i => i.Value);
+			if (temperatures.Length == 1)
+				range[tmin] = range[tmax] = range[temperatures[0]];
 
 			while (temperatures.Length < m_basis.Length)
 			{

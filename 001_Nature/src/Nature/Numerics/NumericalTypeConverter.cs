@@ -14,8 +14,8 @@ namespace Nature.Numerics
         public static double[] ConvertToArray(string arrayString)
         {
             return Regex.Matches(arrayString, ValuePattern).Cast<Match>().
-                        Select(m => Regex.Replace(m.Value, "(?i)[df]", "e")).
-                        Select(s => double.Parse(s)).ToArray();
+                        Select(m => Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e")).
+                        Select(s => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
         }
 
         /// <summary>Converts string into square matrix of float numbers </summary>
@@ -23,8 +23,8 @@ namespace Nature.Numerics
         public static double[][] ConvertToMatrix(string matrixString)
         {
             var matrix = Regex.Matches(matrixString, ValuePattern).Cast<Match>().
-                        Select(m => Regex.Replace(m.Value, "(?i)[df]", "e")).
-                        Select(s => double.Parse(s)).ToArray();
+                        Select(m => Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e")).
+                        Select(s => double.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 
             var n = (int)System.Math.Sqrt(matrix.Length);
             if (n * n != matrix.Length)

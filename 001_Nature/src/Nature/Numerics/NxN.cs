@@ -48,7 +48,7 @@ namespace Nature.Numerics
                     )                    
                 ";
             var matrix = Regex.Matches(text, pattern).Cast<Match>().
-                        Select(m => double.Parse(m.Value)).ToArray();
+                        Select(m => double.Parse(Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e"), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 
             var n = (int)System.Math.Sqrt(matrix.Length);
             if (n * n != matrix.Length)
@@ -102,7 +102,7 @@ namespace Nature.Numerics
             for (int i = 0; i < n; i++)
                 index[i] = i;
 
-            for (int i = 0; i < n - 1; ++i)// move along the diagonal
+            for (int i = 0; i < n; ++i)// move along the diagonal
             {// find the pivot element
 
                 int iPivot = i;
@@ -133,6 +133,9 @@ namespace Nature.Numerics
                         iPivot = i2;
                     }
                 }
+
+                if (pivot == 0)
+                    throw new SimpleDecompositionFailedException();
 
                 if (iPivot != i) // change row
                 {

@@ -37,13 +37,13 @@ namespace Nature.Numerics
                 var item = m_items[i];
                 var a0 = new T[m_items.Length];
                 a0[0] = item;
-                var subgroups = new SequenceGroups<T>(m_items.Where(i0 => !i0.Equals(item)).ToArray());
+                var subgroups = new SequenceGroups<T>(m_items.Where((i0, k) => k != i).ToArray());
                 foreach (T[] subGroup in subgroups)
                 {
                     var j = 0;
                     for (; j < subGroup.Length; j++)
                         a0[j + 1] = subGroup[j];
-                    yield return a0;
+                    yield return (T[])a0.Clone();
                 }
             }
         }

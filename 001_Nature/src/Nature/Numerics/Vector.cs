@@ -81,7 +81,7 @@ namespace Nature.Numerics
                     )                    
                 ";
             m_array = Regex.Matches(text, pattern).Cast<Match>().
-                        Select(m => double.Parse(m.Value)).ToArray();
+                        Select(m => double.Parse(Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e"), CultureInfo.InvariantCulture)).ToArray();
         }
 
         public Vector(double[] array)
@@ -168,7 +168,9 @@ namespace Nature.Numerics
             foreach (var d in m_array)
             {
                 var a = (double)d;
-                sb.AppendFormat(formatProvider, format, a);
+                if (sb.Length > 0)
+                    sb.Append(' ');
+                sb.Append(a.ToString(format, formatProvider));
             }
             return sb.ToString();
         }

@@ -128,7 +128,7 @@ namespace Nature.Toolkit
         /// </summary>
         public int Count()
         {
-            int count = 1;
+            int count = m_collections.Length > 0 ? 1 : 0;
             foreach (var collection in m_collections)
             {
                 count *= collection.Count();
@@ -172,6 +172,10 @@ namespace Nature.Toolkit
                         values[j + 1] = lowerArray[j];
                     }
                     yield return values;
+                }
+                if (m_collections.Length == 1)
+                {
+                    yield return new T[] { upperValue };
                 }
             }
         }

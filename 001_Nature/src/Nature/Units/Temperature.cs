@@ -74,8 +74,7 @@ namespace Nature
          Capture unitsCapture = regexMatch.Groups["units"];
          double valueDouble = 0.0;
          TemperatureUnits units;
-         // the value string might be in format that cannot be parsed by InvariantCulture
-         if (double.TryParse(valueCapture.Value, out valueDouble) && Nature.Units.TryParse(unitsCapture.Value, out units))
+         if (double.TryParse(valueCapture.Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out valueDouble) && Nature.Units.TryParse(unitsCapture.Value, out units))
          {
             value = new Temperature(valueDouble, units);
             return true;

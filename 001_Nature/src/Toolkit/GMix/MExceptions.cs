@@ -26,7 +26,7 @@ namespace Nature.Toolkit.GMix
 
 		internal MixCycleReferenceExceptioncs(Stack<ComponentInfo> stack)
 		{
-			m_cycle = new List<ComponentInfo>(stack);
+			m_cycle = new List<ComponentInfo>(stack.Reverse());
 			var first = m_cycle.First(i => i == m_cycle.Last());
 			var last = m_cycle.Last();
 			m_cycle = m_cycle.GetRange(m_cycle.IndexOf(first), m_cycle.LastIndexOf(last) - m_cycle.IndexOf(first) + 1);

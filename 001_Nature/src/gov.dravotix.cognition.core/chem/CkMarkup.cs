@@ -803,11 +803,11 @@ namespace Nature.Data.CkMarkup
 
                     + @"(?<a>\S+)"
 
-                    + @"(?>\s*)"
+                    + @"(?>\s+)"
 
                     + @"(?<b>\S+)"
 
-                    + @"(?>\s*)"
+                    + @"(?>\s+)"
 
                     + @"(?<c>\S+)"
 
@@ -1022,8 +1022,8 @@ namespace Nature.Data.CkMarkup
         {
             ScopeRegex = new Regex(@"^(?:(?s).*)$", RegexOptions.Compiled);
 
-            StructureRegex = new Regex(@"^(?:\s*(?<a>\S+)\s*(?<b>\S+)\s*(?<c>\S+)\s*"
-                    + @"(?:\s*(?<d>\S+)\s*(?<e>\S+)\s*)?\s*)$"
+            StructureRegex = new Regex(@"^(?:\s*(?<a>\S+)\s+(?<b>\S+)\s+(?<c>\S+)\s*"
+                    + @"(?:\s+(?<d>\S+)\s+(?<e>\S+)\s*)?\s*)$"
                 , RegexOptions.Compiled);
         }
     }

@@ -28,7 +28,7 @@ namespace Nature.Data {
             // Construct the sorted list of ranges.
             this.m_union = union.OrderBy(i => i.Tmin).ToArray();
             // Attach '@ref' and propagate from the center out.
-            var approximation = this.m_union.Single(i => i.Tmin <= @ref.T && @ref.T <= i.Tmax);
+            var approximation = this.m_union.First(i => i.Tmin <= @ref.T && @ref.T <= i.Tmax);
             var index = Array.IndexOf(this.m_union, approximation);
             this.m_union[index].Ref = @ref;
             for (var i = index; i > 0; i--) {
@@ -304,8 +304,8 @@ namespace Nature.Data {
                         for (var i = 0; i < this.m_union.Length; i++) {
                             var item = this.m_union[i];
                             sb.Append(i == 0 ? "" : "\r\n");
-                            sb.AppendFormat($"Tmin: {item.Tmin} Tmax: {item.Tmax}");
-                            sb.AppendFormat($" A1: {item.A1} A2: {item.A2} A3: {item.A3} A4: {item.A4} A5: {item.A5} A6: {item.A6} A7: {item.A7}");
+                            sb.AppendFormat(formatProvider, "Tmin: {0} Tmax: {1}", item.Tmin, item.Tmax);
+                            sb.AppendFormat(formatProvider, " A1: {0} A2: {1} A3: {2} A4: {3} A5: {4} A6: {5} A7: {6}", item.A1, item.A2, item.A3, item.A4, item.A5, item.A6, item.A7);
                         }
                         return sb.ToString();
                     }
@@ -315,7 +315,7 @@ namespace Nature.Data {
                         var col = 0;
                         foreach (var item in this.m_union.OrderByDescending(i => i.Tmax)) {
                             foreach (var a in item.ToArray()) {
-                                sb.AppendFormat($"{(double)a,15:0.00000000E+00}");
+                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", (double)a);
                                 if (++col >= 5) {
                                     sb.AppendFormat($"{string.Empty,4}{++row}\r\n");
                                     col = 0;
@@ -333,7 +333,7 @@ namespace Nature.Data {
                         var index = 0;
                         foreach (var item in this.m_union.OrderByDescending(i => i.Tmax)) {
                             foreach (var a in item.ToArray()) {
-                                sb.AppendFormat($"{(double)a,15:0.00000000E+00}");
+                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", (double)a);
                                 index++;
                                 if (index == 5) {
                                     sb.AppendLine();

@@ -109,7 +109,7 @@ namespace Nature
         {
             if(m_task != null)
             {
-                return m_task = m_task.ContinueWith(t => OnNext(value));
+                return m_task = m_task.ContinueWith(t => { t.GetAwaiter().GetResult(); OnNext(value); });
             }
             else
             {

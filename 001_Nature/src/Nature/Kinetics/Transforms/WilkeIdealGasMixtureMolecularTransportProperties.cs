@@ -10,9 +10,9 @@ namespace Nature
         public override double CalcMixtureIdealGasDiffusivity(IdealGasMixture mixture)
         {
             var k = mixture.ThermalConductivity;
-            var cv = mixture.MolarCv;
+            var cp = mixture.MolarCp;
             var rho = mixture.MolarDensity;
-            return k / rho / cv;
+            return k / rho / cp;
         }
 
         public override double CalcMixtureIdealGasThermalConductivity(IdealGasMixture mixture)

@@ -26,7 +26,7 @@ namespace Nature.Toolkit
             int exp = (int)Math.Floor(exponent);
             if (exponent != exp || Math.Abs(exp) > 8)
             {
-                return string.Format("Math.Pow({0}, {1})", value, exponent);
+                return string.Format(System.Globalization.CultureInfo.InvariantCulture, "Math.Pow({0}, {1})", value, exponent);
             }
 
             StringBuilder expression = new StringBuilder();

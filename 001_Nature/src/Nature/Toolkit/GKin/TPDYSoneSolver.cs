@@ -61,7 +61,7 @@ namespace Nature.Toolkit.GKin
 
             var w = m_mixture.SpeciesMassFractionChemicalNetProductionRates;
             var wMax = w.AbsMax();
-            wMax = Math.Max(wMax, double.MinValue);
+            wMax = Math.Max(wMax, 1.0e-300);
             m_timeStep = 1.0e-9/wMax;
 
             m_vector.T = m_mixture.Temperature;
@@ -98,7 +98,7 @@ namespace Nature.Toolkit.GKin
             int nsp = Model.Nsp;
 
             var vector = (TPDYVector)xArray;
-            var variable = (TPVector)vector;
+            var function = new TPDYVector(yArray);
             double[] dy = vector.DY;
 
             for (int i = 0; i < nsp; i++)
@@ -114,7 +114,7 @@ namespace Nature.Toolkit.GKin
                 yArray[i] = dy[i] - m_timeStep * w[i];
             }
 
-            this.Compute(new ReadOnlyIdealGasMixture(m_mixture), variable);
+            this.Compute(new ReadOnlyIdealGasMixture(m_mixture), function);
         }
 
         #endregion
@@ -144,7 +144,7 @@ namespace Nature.Toolkit.GKin
 
         #endregion
 
-        protected abstract void Compute(ReadOnlyIdealGasMixture variable, TPVector function);
+        protected abstract void Compute(ReadOnlyIdealGasMixture variable, TPDYVector function);
 
         #region IIdealGasMixtureTimeController Members
 

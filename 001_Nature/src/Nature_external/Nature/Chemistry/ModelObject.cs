@@ -119,14 +119,15 @@ namespace Nature
                 if (m_elspNormalized == null)
                 {
                     Double[][] m_spEl = this.SpelMatrix.Data;
-                    m_elspNormalized = Nature.Numerics.Utilities.CreateMatrix<double>(this.Nel, this.Nsp);
+                    Double[][] normalized = Nature.Numerics.Utilities.CreateMatrix<double>(this.Nel, this.Nsp);
                     for (Int32 i = 0; i < this.Nel; i++)
                     {
-                        Double[] m_Elsp_i = m_elspNormalized[i];
+                        Double[] m_Elsp_i = normalized[i];
                         for (Int32 k = 0; k < this.Nsp; k++) m_Elsp_i[k] = m_spEl[k][i];
                         Nature.Numerics.Vector vector = new Nature.Numerics.Vector(m_Elsp_i);
                         vector.Devide(vector.Max());
                     }
+                    m_elspNormalized = normalized;
                 }
 
                 return m_elspNormalized;
@@ -219,13 +220,14 @@ namespace Nature
                     {
                         if (m_wilkeGroup1 != null) return m_wilkeGroup1;
                         Double[] m_sms = this.SpeciesMolarMasses.Data;
-                        m_wilkeGroup1 = new Double[this.Nsp][];
+                        Double[][] group = new Double[this.Nsp][];
                         for (Int32 i = 0; i < this.Nsp; i++)
                         {
-                            m_wilkeGroup1[i] = new double[this.Nsp];
+                            group[i] = new double[this.Nsp];
                             for (Int32 j = 0; j < this.Nsp; j++)
-                                m_wilkeGroup1[i][j] = Math.Pow(m_sms[j] / m_sms[i], 0.25);
+                                group[i][j] = Math.Pow(m_sms[j] / m_sms[i], 0.25);
                         }
+                        m_wilkeGroup1 = group;
                     }
                 }
                 return m_wilkeGroup1;
@@ -241,13 +243,14 @@ namespace Nature
                     {
                         if (m_wilkeGroup2 != null) return m_wilkeGroup2;
                         Double[] m_sms = this.SpeciesMolarMasses.Data;
-                        m_wilkeGroup2 = new Double[this.Nsp][];
+                        Double[][] group = new Double[this.Nsp][];
                         for (Int32 j = 0; j < this.Nsp; j++)
                         {
-                            m_wilkeGroup2[j] = new double[this.Nsp];
+                            group[j] = new double[this.Nsp];
                             for (Int32 k = 0; k < this.Nsp; k++)
-                                m_wilkeGroup2[j][k] = Math.Sqrt(8 * (1 + m_sms[j] / m_sms[k]));
+                                group[j][k] = Math.Sqrt(8 * (1 + m_sms[j] / m_sms[k]));
                         }
+                        m_wilkeGroup2 = group;
                     }
                 }
                 return m_wilkeGroup2;

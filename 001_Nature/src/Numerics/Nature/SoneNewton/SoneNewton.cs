@@ -60,7 +60,7 @@ namespace Nature.Numerics.Basic
             relativeConvergionsRadius = new Vector(Nva, double.MaxValue);
             convergionsRadius = new Vector(Nva);
             m_linearApprocimationReuse = int.MaxValue;
-
+            MaxNumberOfIterations = 100000;
         }
 
 
@@ -212,6 +212,11 @@ namespace Nature.Numerics.Basic
         /// </value>
         public int NumberOfIterations { get; private set; }
 
+        /// <summary>
+        /// Gets or sets the maximum number of iterations.
+        /// </summary>
+        public int MaxNumberOfIterations { get; set; }
+
 
 
         /// <summary>
@@ -229,6 +234,8 @@ namespace Nature.Numerics.Basic
             bool exitCondition = false;
             while (!exitCondition)
             {
+                if (NumberOfIterations > MaxNumberOfIterations)
+                    throw new InvalidOperationException("The Newton iteration did not converge");
                 // linearizing the function about X at point Z ..
                 if (m_linearApprocimationReuse >= MaxNumberOfLinearApproximationReuse)
                 {

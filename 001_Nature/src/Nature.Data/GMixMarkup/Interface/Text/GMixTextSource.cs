@@ -78,7 +78,7 @@ namespace Nature.Data.GMixMarkup
                         (?<activationEnergy> (?<energy>@energy) \s* [%/] \s* (?<amount>@amount) \b) | 
                         (?<energy> \b @energy \b ) | 
                         (?<amount> \b @amount \b ) | 
-                        (?<activationEnergy> (?<temperature>kelv(?:ins?)?|celcius|fahrenheits?) )|
+                        (?<activationEnergy> (?<temperature>kelv(?:ins?)?|cel[cs]ius|fahrenheits?) )|
                         (?<defect> \S+ ) 
                      )
                 ".Replace("@energy", reEnergyUnitsBase).Replace("@amount", reAmountUnitsBase));
@@ -130,7 +130,7 @@ namespace Nature.Data.GMixMarkup
       // Lower case text if not 'literal' or 'comment'.
       text = reCommentOrLiteral.Replace(text,
         m => (!m.Groups["literal"].Success
-          ? (!m.Groups["comment"].Success ? m.Value.ToLower() : new string(' ', m.Length))
+          ? (!m.Groups["comment"].Success ? m.Value.ToLowerInvariant() : new string(' ', m.Length))
           : m.Value));
 
       var reContinuationMarkup = new Regex(

@@ -19,7 +19,7 @@ namespace Nature.Numerics.Basic
     {
         #region Fields
 
-        double m_absRadius;
+        double m_absRadius = 1.0e+2;
 
         #endregion //Fields
 

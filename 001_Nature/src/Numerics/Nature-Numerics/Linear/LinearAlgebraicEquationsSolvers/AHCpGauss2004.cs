@@ -87,7 +87,7 @@ namespace Nature.Numerics
 
                 {
                     //forward elimination
-                    for (int k = 0; k < N - 1; k++)
+                    for (int k = 0; k < N; k++)
                     {
                         // Column pivoting
 

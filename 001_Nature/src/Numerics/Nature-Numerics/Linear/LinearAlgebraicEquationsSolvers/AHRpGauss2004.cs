@@ -18,7 +18,7 @@ namespace Nature.Numerics
         public static bool TrySolve(double[][] a, double[] b)
         {
             int N = b.Length;
-            for (int i = 0; i < N - 1; i++)
+            for (int i = 0; i < N; i++)
             {
                 //pivot choice from down
                 var m = 0.0;
@@ -45,6 +45,9 @@ namespace Nature.Numerics
                     }
                 }
 
+                if (m == 0)
+                    //singular|det(a)| = 0
+                    return false;
                 //found pivot
 
                 if (ip != i) //if pivot

@@ -122,8 +122,8 @@ namespace Nature.Toolkit.GEqu
 
             set
             {
+                bool changed = !this.m_compositionInitialized;
                 this.m_compositionInitialized = true;
-                bool changed = false;
                 for (int i = 0; i < this.Nsp; i++)
                 {
                     changed |= this.m_x0[i] != value[i];

@@ -408,7 +408,7 @@ namespace Nature.Toolkit.GMix
 
 		void AdiabaticMixingTpCalculator(MixProjection projection)
 		{
-			if (m_pressureDescriptor.IsDefined == false || 
+			if ((m_pressureDescriptor != null && m_pressureDescriptor.IsDefined == false) || 
 				m_temperatureDescriptor.IsQuestion == false ||
 				m_baseTemperatureDescriptor != null || m_basePressureDescriptor != null)
 			{

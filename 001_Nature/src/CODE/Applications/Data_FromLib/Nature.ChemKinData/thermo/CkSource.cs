@@ -107,7 +107,7 @@ namespace Nature.Data.CkMarkup
 			text = regex.Replace (text, m =>
 				m.Groups["literal"].Success ? m.Value :
 				m.Groups["comment"].Success ? new string (' ', m.Length) :
-				m.Value.ToLower ());
+				m.Value.ToLowerInvariant ());
 
 			regex = new Regex (@"[&] (?: [^\S\r\n]* [\r\n] )+ ", RegexOptions.Singleline | RegexOptions.IgnorePatternWhitespace);
 			text = regex.Replace (text, m => new string (' ', m.Length));
