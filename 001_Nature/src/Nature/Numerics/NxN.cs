@@ -37,18 +37,7 @@ namespace Nature.Numerics
 
         public NxN(string text)
         {
-            string pattern =
-                @"(?xi) 
-                    [+-]? \s*
-                    (?:                    
-                        (?: 
-                            (?:\d+\.?\d*) | (?:\.\d+) 
-                        )                            
-                        (?:[edf][+-]?\d{1,3})?               
-                    )                    
-                ";
-            var matrix = Regex.Matches(text, pattern).Cast<Match>().
-                        Select(m => double.Parse(Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e"), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            var matrix = NumericalTypeConverter.ConvertToArray(text);
 
             var n = (int)System.Math.Sqrt(matrix.Length);
             if (n * n != matrix.Length)

@@ -70,18 +70,7 @@ namespace Nature.Numerics
         public Vector(string text)
             : this()
         {
-            string pattern =
-               @"(?xi) 
-                    [+-]? \s*
-                    (?:                    
-                        (?: 
-                            (?:\d+\.?\d*) | (?:\.\d+) 
-                        )                            
-                        (?:[edf][+-]?\d{1,3})?               
-                    )                    
-                ";
-            m_array = Regex.Matches(text, pattern).Cast<Match>().
-                        Select(m => double.Parse(Regex.Replace(Regex.Replace(m.Value, @"\s", ""), "(?i)[df]", "e"), CultureInfo.InvariantCulture)).ToArray();
+            m_array = NumericalTypeConverter.ConvertToArray(text);
         }
 
         public Vector(double[] array)

@@ -60,7 +60,7 @@ namespace Nature.Numerics.Basic
             relativeConvergionsRadius = new Vector(Nva, double.MaxValue);
             convergionsRadius = new Vector(Nva);
             m_linearApprocimationReuse = int.MaxValue;
-            MaxNumberOfIterations = 100000;
+
         }
 
 
@@ -213,9 +213,9 @@ namespace Nature.Numerics.Basic
         public int NumberOfIterations { get; private set; }
 
         /// <summary>
-        /// Gets or sets the maximum number of iterations.
+        /// The number of iterations after which the solver gives up.
         /// </summary>
-        public int MaxNumberOfIterations { get; set; }
+        const int MaxNumberOfIterations = 100000;
 
 
 
