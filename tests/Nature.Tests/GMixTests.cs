@@ -57,7 +57,7 @@ namespace Nature.Tests
             Assert.Equal(1.0, ((IRhsValue)((IComponent)component)[component.Items.Single().Lhs]).Value);
 
             Assert.Throws<MixBadConditionedCompositionException>(() => Evaluate("*main{ H2 = 0.5 N2 = 0.4 [T] = 300 [P] = 1 }"));
-            var cycle = Assert.Throws<MixCycleReferenceExceptioncs>(() => Evaluate("a{ [b] = 1 H2 = ? [T] = 300 [P] = 1 } b{ [a] = 1 N2 = ? [T] = 300 [P] = 1 } *main{ [a] = 1 [T] = 300 [P] = 1 }"));
+            var cycle = Assert.Throws<MixCycleReferenceException>(() => Evaluate("a{ [b] = 1 H2 = ? [T] = 300 [P] = 1 } b{ [a] = 1 N2 = ? [T] = 300 [P] = 1 } *main{ [a] = 1 [T] = 300 [P] = 1 }"));
             Assert.Equal("a > b > a", cycle.Display(" > "));
             Assert.Throws<ArgumentException>(() => Evaluate("main{ H2 = 1 [T] = 300 [P] = 1 }"));
         }

@@ -39,7 +39,7 @@ namespace Nature
 
         public bool IsFuel { get { return OxygenBalance < 0; } }
 
-        public bool IsOxydizer { get { return OxygenBalance > 0; } }
+        public bool IsOxidizer { get { return OxygenBalance > 0; } }
 
         /// <summary>Fuel mole fraction of a fuel-oxidizer pair at the equivalence ratio phi.</summary>
         public static double CalcFuelMoleFraction(double obFuel, double obOxidizer, EquivalenceRatio phi)

@@ -5,7 +5,7 @@ namespace Nature
     /// <summary>
     /// Provides helpful extension methods for classes of the primary assembly.
     /// </summary>
-    public static class ITolerance
+    public static partial class Extensions
     {
         /// <summary>
         /// Returns the numeric value of the respective physical units.

@@ -1290,7 +1290,7 @@ namespace Nature {
                             g = (maxCompressionRatio + 1) / (maxCompressionRatio - 1); // a polytropic index that admits this ratio
                         }
                         //Else, solve non-linear equation
-                        var r = PolytropicGasRatios.CaclShockWaveRatios(new CompressionRatio((double)compressionRatio), g);
+                        var r = PolytropicGasRatios.CalcShockWaveRatios(new CompressionRatio((double)compressionRatio), g);
                         double[] compressionVec = new double[4];
                         var result = (ShockCompressionVector)compressionVec;
                         result.Temperature = this.Temperature * r.TemperatureRatio;
@@ -1316,7 +1316,7 @@ namespace Nature {
                 return;
             double g = Cp / Cv;
             //Else, solve non-linear equation
-            var r = PolytropicGasRatios.CaclShockWaveRatios(machNumber, g);
+            var r = PolytropicGasRatios.CalcShockWaveRatios(machNumber, g);
             double[] compressionVec = new double[4];
             var result = (ShockCompressionVector)compressionVec;
             result.Temperature = this.Temperature * r.TemperatureRatio;
@@ -1434,7 +1434,7 @@ namespace Nature {
                 case TemperatureChangeType.ShockCompression:
                     {
                         var g = Cp / Cv;
-                        var r = PolytropicGasRatios.CaclShockWaveRatios(new Temperature(this.Temperature), new Temperature(t), g);
+                        var r = PolytropicGasRatios.CalcShockWaveRatios(new Temperature(this.Temperature), new Temperature(t), g);
                         double[] compressionVec = new double[4];
                         var result = (ShockCompressionVector)compressionVec;
                         result.Temperature = this.Temperature * r.TemperatureRatio;
@@ -1487,7 +1487,7 @@ namespace Nature {
                 case PressureChangeType.ShockCompression:
                     {
                         var g = Cp / Cv;
-                        var r = PolytropicGasRatios.CaclShockWaveRatios(new Pressure(this.Pressure), new Pressure(p), g);
+                        var r = PolytropicGasRatios.CalcShockWaveRatios(new Pressure(this.Pressure), new Pressure(p), g);
                         double[] compressionVec = new double[4];
                         var result = (ShockCompressionVector)compressionVec;
                         result.Temperature = this.Temperature * r.TemperatureRatio;
@@ -1552,7 +1552,7 @@ namespace Nature {
             using (var pooledItem = Model.SpeciesArraysPool.Acquire())
             {
                 var xk = pooledItem.Unwrap();
-                ITolerance.CopyTo(SpeciesMoleFractions, xk);
+                Extensions.CopyTo(SpeciesMoleFractions, xk);
                 double temperature = this.Temperature, pressure = this.Pressure;
                 switch (changeType)
                 {

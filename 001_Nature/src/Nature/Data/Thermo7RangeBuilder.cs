@@ -68,9 +68,9 @@ namespace Nature.Data
 			foreach (var t in from t in m_valuesLookup.Keys where tmin <= t && t <= tmax select t)
 			{
 				var actualValue = m_valuesLookup[t];
-				var calcualtedValue = decomposition.Calculate(t);
+				var calculatedValue = decomposition.Calculate(t);
 				
-				var error = Math.Abs(actualValue - calcualtedValue);
+				var error = Math.Abs(actualValue - calculatedValue);
 				var relativeError = error / Math.Abs(actualValue);
 
 				AbsoluteDeviation = Math.Max(AbsoluteDeviation, error);

@@ -70,9 +70,9 @@ namespace Nature
 
         public static IIdealGasMixtureTransform CreateUVTemperatureTransform(IdealGasMixture mixture)
         {
-            var tranform = new AH2004IdealGasMixtureUVTemperatureTransform();
-            tranform.SetBaseState(mixture);
-            return tranform;
+            var transform = new AH2004IdealGasMixtureUVTemperatureTransform();
+            transform.SetBaseState(mixture);
+            return transform;
         }
     }
 }

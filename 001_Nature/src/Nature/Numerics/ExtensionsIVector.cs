@@ -395,7 +395,7 @@ namespace Nature.Numerics
         /// Вычитает константу из каждой координаты вектора
         /// </summary>
         /// <param name="val">Константа</param>
-        public static void Subtrac<T>(this T dim,
+        public static void Subtract<T>(this T dim,
                                       double val)
             where T : IVector
         {
@@ -484,7 +484,7 @@ namespace Nature.Numerics
         /// </summary>
         /// <param name="val">Вычитаемое</param>
         /// <remarks>dvi = dvi - val_i</remarks>
-        public static void Subtrac<T,
+        public static void Subtract<T,
                                    U>(this T dim,
                                       U val)
             where T : IVector

@@ -181,8 +181,8 @@ namespace Nature.Text
             Type type = typeof(T);
 
             // Try to resolve the metadata of adapter type and text source type
-            var customeAttr = type.GetCustomAttributes(typeof(TextSourceAttribute), true).OfType<TextSourceAttribute>();
-            Type textSourceType = customeAttr.Select(att => att.TextSourceType).SingleOrDefault() ?? typeof(TextSource);
+            var customAttr = type.GetCustomAttributes(typeof(TextSourceAttribute), true).OfType<TextSourceAttribute>();
+            Type textSourceType = customAttr.Select(att => att.TextSourceType).SingleOrDefault() ?? typeof(TextSource);
 
             ConstructorInfo constructor = textSourceType.GetConstructor(new Type[] { typeof(string) });
             if (constructor == null)

@@ -100,13 +100,13 @@ namespace Nature.Toolkit
 
         protected override ObjectPoolItem<T> CreateNew()
         {
-            return new GeneicObjectPoolItem<T>(this, m_constructor());
+            return new GenericObjectPoolItem<T>(this, m_constructor());
         }
     }
 
-    class GeneicObjectPoolItem<T> : ObjectPoolItem<T>
+    class GenericObjectPoolItem<T> : ObjectPoolItem<T>
     {
-        internal GeneicObjectPoolItem(GenericObjectPool<T> pool , T item): base(pool, item)
+        internal GenericObjectPoolItem(GenericObjectPool<T> pool , T item): base(pool, item)
         {
         }
 

@@ -12,7 +12,7 @@ namespace Nature
         public double TemperatureRatio { get; set; }
         public double DensityRatio { get; set; }
 
-        public bool Equlas(PolytropicGasRatios other, DoubleRelativeTolerance reltol)
+        public bool Equals(PolytropicGasRatios other, DoubleRelativeTolerance reltol)
         {
             return reltol.AreSame(PressureRatio, other.PressureRatio)
                 && reltol.AreSame(TemperatureRatio, other.TemperatureRatio)
@@ -58,7 +58,7 @@ namespace Nature
             return new MachNumber(val);
         }
 
-        public static PolytropicGasRatios CaclShockWaveRatios(MachNumber m, double gamma)
+        public static PolytropicGasRatios CalcShockWaveRatios(MachNumber m, double gamma)
         {
             var dayton = new PolytropicGasRatios();
             var m2 = (double)m * (double)m;
@@ -69,19 +69,19 @@ namespace Nature
             return dayton;
         }
 
-        public static PolytropicGasRatios CaclShockWaveRatios(CompressionRatio cr, double gamma)
+        public static PolytropicGasRatios CalcShockWaveRatios(CompressionRatio cr, double gamma)
         {
-            return CaclShockWaveRatios(CalcMachNumber(cr, gamma), gamma);
+            return CalcShockWaveRatios(CalcMachNumber(cr, gamma), gamma);
         }
 
-        public static PolytropicGasRatios CaclShockWaveRatios(Temperature t0, Temperature t1, double gamma)
+        public static PolytropicGasRatios CalcShockWaveRatios(Temperature t0, Temperature t1, double gamma)
         {
-            return CaclShockWaveRatios(CalcMachNumber(t0, t1, gamma), gamma);
+            return CalcShockWaveRatios(CalcMachNumber(t0, t1, gamma), gamma);
         }
 
-        public static PolytropicGasRatios CaclShockWaveRatios(Pressure p0, Pressure p1, double gamma)
+        public static PolytropicGasRatios CalcShockWaveRatios(Pressure p0, Pressure p1, double gamma)
         {
-            return CaclShockWaveRatios(CalcMachNumber(p0, p1, gamma), gamma);
+            return CalcShockWaveRatios(CalcMachNumber(p0, p1, gamma), gamma);
         }
 
         public static PolytropicGasRatios CalcIsentropicRatios(CompressionRatio cr, double gamma)

@@ -24,7 +24,7 @@ namespace Nature.Data.CkMarkup
                 RegexOptions.Compiled
                 );
         public static readonly Regex StructureRegex =
-            new Regex(@"^(?:(?s)(?>\s*)(?:\breac(?:tions)?\b)(?>(?>(?>[^\r\n\S]*)(?>(?<option>\b(?>noncon|mwon|mwoff)\b)|(?<actunits>\b(?>(?>[a-z]+[^\r\n\S]*[/][^\r\n\S]*[a-z]+)|kelvins?)\b)|(?<molamountunits>\b(?>molecules?|k?moles?)\b)|(?<energyuntunits>\b(?>k?cal|joules?)\b)|(?<optiondefect>\S+)))*)(?>\s*)(?>(?>(?>(?>\s*))(?>(?<begin>(?=\S))(?>[^\r\n]+)(?>(?>(?>\s*)(?=\S)(?!(?>[^\r\n=]+)[=])(?>[^\r\n]+)(?>\s*))*)(?<reaction-begin>(?>\s*))))*)(?>\s*))$",
+            new Regex(@"^(?:(?s)(?>\s*)(?:\breac(?:tions)?\b)(?>(?>(?>[^\r\n\S]*)(?>(?<option>\b(?>noncon|mwon|mwoff)\b)|(?<actunits>\b(?>(?>[a-z]+[^\r\n\S]*[/][^\r\n\S]*[a-z]+)|kelvins?)\b)|(?<molamountunits>\b(?>molecules?|k?moles?)\b)|(?<energyunits>\b(?>k?cal|joules?)\b)|(?<optiondefect>\S+)))*)(?>\s*)(?>(?>(?>(?>\s*))(?>(?<begin>(?=\S))(?>[^\r\n]+)(?>(?>(?>\s*)(?=\S)(?!(?>[^\r\n=]+)[=])(?>[^\r\n]+)(?>\s*))*)(?<reaction-begin>(?>\s*))))*)(?>\s*))$",
                 RegexOptions.Compiled
                 );
         public CkReactionSet(CkTextSource source, ITextInfoEventListener listener)
@@ -94,9 +94,9 @@ namespace Nature.Data.CkMarkup
                     }
                     MolAmountUnits = new CkReactionMolAmountUnits(arg, capture).ReactionMolAmountUnits;
                 }
-                for (int i = 0; i < match.Groups["energyuntunits"].Captures.Count; i++)
+                for (int i = 0; i < match.Groups["energyunits"].Captures.Count; i++)
                 {
-                    Capture capture = match.Groups["energyuntunits"].Captures[i];
+                    Capture capture = match.Groups["energyunits"].Captures[i];
                     if (i > 0)
                     {
                         listener.Submit(TextInfoType.Error, "Duplicate entry", Source, capture);

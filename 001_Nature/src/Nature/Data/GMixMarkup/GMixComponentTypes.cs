@@ -333,11 +333,11 @@ namespace Nature.Data.GMixMarkup
 					switch (LhsKnownType.Value)
 					{
 						case KnownItemType.Temperature:
-							return m_lhs=new Toolkit.GMix.Generic.LhsTemperatuire();
+							return m_lhs=new Toolkit.GMix.Generic.LhsTemperature();
 						case KnownItemType.Pressure:
 							return m_lhs=new Toolkit.GMix.Generic.LhsPressure();
 						case KnownItemType.BaseTemperature:
-							return m_lhs=new Toolkit.GMix.Generic.LhsTemperatuireBase();
+							return m_lhs=new Toolkit.GMix.Generic.LhsTemperatureBase();
 						case KnownItemType.BasePressure:
 							return m_lhs=new Toolkit.GMix.Generic.LhsPressureBase();
 						case KnownItemType.CompressionRatio:

@@ -18,7 +18,7 @@ namespace Nature.Data.GMixMarkup
         public
         static readonly Regex ScopeRegex            = new Regex(@"^(?:(?s).*)$", RegexOptions.Compiled);
         public
-        static readonly Regex StructureRegex        = new Regex(@"^(?:(?s)(?>\s*)[[](?>\s*)\bunits\b(?>\s*)[^=]*[=](?>\s*)(?<begin>[(])(?>(?>\s*)(?=\S)(?>(?:(?<temperaure>(?:cel(?:sius)?)|(?:fahrenheit)|(?:k(?:elv(?:in)?)?)|(?:rankine))|(?<pressure>(?:atm(?:osphere)?)|(?:bar)|(?:centi(?:bar))|(?:centi(?:pasc(?:al)?))|(?:centi(?:psi))|(?:centi(?:torr))|(?:deci(?:bar))|(?:deci(?:pasc(?:al)?))|(?:deci(?:psi))|(?:deci(?:torr))|(?:giga(?:bar))|(?:giga(?:pasc(?:al)?))|(?:giga(?:psi))|(?:giga(?:torr))|(?:kilo(?:bar)|k(?:bar))|(?:kilo(?:pasc(?:al)?)|k(?:pasc(?:al)?))|(?:kilo(?:psi)|k(?:psi))|(?:kilo(?:torr)|k(?:torr))|(?:mega(?:bar))|(?:mega(?:pasc(?:al)?))|(?:mega(?:psi))|(?:mega(?:torr))|(?:micro(?:bar))|(?:micro(?:pasc(?:al)?))|(?:micro(?:psi))|(?:micro(?:torr))|(?:milli(?:bar))|(?:milli(?:pasc(?:al)?))|(?:milli(?:psi))|(?:milli(?:torr))|(?:nano(?:bar))|(?:nano(?:pasc(?:al)?))|(?:nano(?:psi))|(?:nano(?:torr))|(?:pasc(?:al)?)|(?:psi)|(?:torr))|(?<fraction>x(?>100%?)?|y(?>100%?)?))(?=[\s,;|)])|(?<defect>\S+))(?>\s*)[,;|]?(?>\s*))*(?<end-begin>[)])()(?>\s*))$", RegexOptions.Compiled);
+        static readonly Regex StructureRegex        = new Regex(@"^(?:(?s)(?>\s*)[[](?>\s*)\bunits\b(?>\s*)[^=]*[=](?>\s*)(?<begin>[(])(?>(?>\s*)(?=\S)(?>(?:(?<temperature>(?:cel(?:sius)?)|(?:fahrenheit)|(?:k(?:elv(?:in)?)?)|(?:rankine))|(?<pressure>(?:atm(?:osphere)?)|(?:bar)|(?:centi(?:bar))|(?:centi(?:pasc(?:al)?))|(?:centi(?:psi))|(?:centi(?:torr))|(?:deci(?:bar))|(?:deci(?:pasc(?:al)?))|(?:deci(?:psi))|(?:deci(?:torr))|(?:giga(?:bar))|(?:giga(?:pasc(?:al)?))|(?:giga(?:psi))|(?:giga(?:torr))|(?:kilo(?:bar)|k(?:bar))|(?:kilo(?:pasc(?:al)?)|k(?:pasc(?:al)?))|(?:kilo(?:psi)|k(?:psi))|(?:kilo(?:torr)|k(?:torr))|(?:mega(?:bar))|(?:mega(?:pasc(?:al)?))|(?:mega(?:psi))|(?:mega(?:torr))|(?:micro(?:bar))|(?:micro(?:pasc(?:al)?))|(?:micro(?:psi))|(?:micro(?:torr))|(?:milli(?:bar))|(?:milli(?:pasc(?:al)?))|(?:milli(?:psi))|(?:milli(?:torr))|(?:nano(?:bar))|(?:nano(?:pasc(?:al)?))|(?:nano(?:psi))|(?:nano(?:torr))|(?:pasc(?:al)?)|(?:psi)|(?:torr))|(?<fraction>x(?>100%?)?|y(?>100%?)?))(?=[\s,;|)])|(?<defect>\S+))(?>\s*)[,;|]?(?>\s*))*(?<end-begin>[)])()(?>\s*))$", RegexOptions.Compiled);
         
         public static
         GMixUnits Parse(string            text)
@@ -76,9 +76,9 @@ namespace Nature.Data.GMixMarkup
                     listener.Submit(TextInfoType.Error, "Unknown units", this.Source, defect);
                 }
 
-                if (match.Groups["temperaure"].Success)
+                if (match.Groups["temperature"].Success)
                 {
-                    this.TemperatureUnits = new GMixTemperatureUnits(arg, match.Groups["temperaure"]).GMixTUnits;
+                    this.TemperatureUnits = new GMixTemperatureUnits(arg, match.Groups["temperature"]).GMixTUnits;
                 }
 
                 if (match.Groups["pressure"].Success)

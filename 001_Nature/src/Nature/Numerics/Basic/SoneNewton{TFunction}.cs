@@ -14,7 +14,7 @@ namespace Nature.Numerics.Basic
     {
         NxN matrix;
 
-        ISoneApproximation m_linearizible;
+        ISoneApproximation m_linearizable;
         ISoneVariableCorrection m_vectorCorrection;
 
         Vector dx;
@@ -31,7 +31,7 @@ namespace Nature.Numerics.Basic
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         int m_maxNumberOfLinearApproximationReuse;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        int m_linearApprocimationReuse;
+        int m_linearApproximationReuse;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         int m_numberOfIterations;
 
@@ -45,7 +45,7 @@ namespace Nature.Numerics.Basic
             Nva = function.Nva;
             matrix = new NxN(Nva);
 
-            m_linearizible = Function as ISoneApproximation;
+            m_linearizable = Function as ISoneApproximation;
             m_vectorCorrection = Function as ISoneVariableCorrection;
 
             m_maxNumberOfLinearApproximationReuse = Nva;
@@ -59,7 +59,7 @@ namespace Nature.Numerics.Basic
             absoluteConvergionsRadius = new Vector(Nva, double.MaxValue);
             relativeConvergionsRadius = new Vector(Nva, double.MaxValue);
             convergionsRadius = new Vector(Nva);
-            m_linearApprocimationReuse = int.MaxValue;
+            m_linearApproximationReuse = int.MaxValue;
 
         }
 
@@ -237,15 +237,15 @@ namespace Nature.Numerics.Basic
                 if (NumberOfIterations > MaxNumberOfIterations)
                     throw new InvalidOperationException("The Newton iteration did not converge");
                 // linearizing the function about X at point Z ..
-                if (m_linearApprocimationReuse >= MaxNumberOfLinearApproximationReuse)
+                if (m_linearApproximationReuse >= MaxNumberOfLinearApproximationReuse)
                 {
                     Linearize(x);
-                    m_linearApprocimationReuse = -1;
+                    m_linearApproximationReuse = -1;
                 }
                 // compute scaled increment
                 bool is_converged = true;
 
-                while (m_linearApprocimationReuse < MaxNumberOfLinearApproximationReuse)
+                while (m_linearApproximationReuse < MaxNumberOfLinearApproximationReuse)
                 {
                     //the actual iteration which a linear approximation is reused
                     if (is_converged == false) break;
@@ -263,7 +263,7 @@ namespace Nature.Numerics.Basic
 
                     //Solve the linear system [LU]w=d with back substitution
                     matrix.Solve(dx);
-                    m_linearApprocimationReuse = m_linearApprocimationReuse + 1;
+                    m_linearApproximationReuse = m_linearApproximationReuse + 1;
 
                     // if correction too big reduce it ...
                     correctionFactor = 1.0;
@@ -317,7 +317,7 @@ namespace Nature.Numerics.Basic
                     r = Math.Sqrt(r);
                     is_converged = (r < delmag);
                     delmag = r;
-                    m_linearApprocimationReuse = m_linearApprocimationReuse + 1;
+                    m_linearApproximationReuse = m_linearApproximationReuse + 1;
                 }
             }
         }
@@ -325,9 +325,9 @@ namespace Nature.Numerics.Basic
 
         void Linearize(double[] x)
         {
-            if (m_linearizible != null)
+            if (m_linearizable != null)
             {
-                matrix.Linearize(m_linearizible, x, y, absTol, relTol, lowerLimit, upperLimit, ytmp, -1.0);
+                matrix.Linearize(m_linearizable, x, y, absTol, relTol, lowerLimit, upperLimit, ytmp, -1.0);
             }
             else
             {

@@ -31,7 +31,7 @@ namespace Nature.Toolkit.GEqu
             chemicalEquilibriumState.T = temperature;
             chemicalEquilibriumState.P = pressure;
             chemicalEquilibriumState.X = x;
-            ITolerance.CopyTo(chemicalEquilibriumState.X, x);
+            Nature.Extensions.CopyTo(chemicalEquilibriumState.X, x);
             chemicalEquilibriumState.DropState();
         }
 
@@ -49,7 +49,7 @@ namespace Nature.Toolkit.GEqu
             chemicalEquilibriumState.X = x;
 
             pressure = chemicalEquilibriumState.P;
-            ITolerance.CopyTo(chemicalEquilibriumState.X, x);
+            Nature.Extensions.CopyTo(chemicalEquilibriumState.X, x);
         }
 
         void IChemicalEquilibriumCalculator.HP(ref double temperature, double pressure, double[] x)
@@ -65,7 +65,7 @@ namespace Nature.Toolkit.GEqu
             chemicalEquilibriumState.X = x;
 
             temperature = chemicalEquilibriumState.T;
-            ITolerance.CopyTo(chemicalEquilibriumState.X, x);
+            Nature.Extensions.CopyTo(chemicalEquilibriumState.X, x);
             chemicalEquilibriumState.DropState();
         }
 
@@ -84,7 +84,7 @@ namespace Nature.Toolkit.GEqu
             temperature = chemicalEquilibriumState.T;
             pressure = chemicalEquilibriumState.P;
 
-            ITolerance.CopyTo(chemicalEquilibriumState.X, x);
+            Nature.Extensions.CopyTo(chemicalEquilibriumState.X, x);
             chemicalEquilibriumState.DropState();
         }
     }

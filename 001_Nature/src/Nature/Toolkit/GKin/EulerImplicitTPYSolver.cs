@@ -54,7 +54,7 @@ namespace Nature.Toolkit.GKin
             this.m_basePoint.UpdateTPY(mixture);
             this.m_time = 0.0;
             this.m_timeStep = 1e-11;
-            ITolerance.CopyTo(this.m_basePoint.SpeciesMassFractionChemicalNetProductionRates, this.m_wyk);
+            Nature.Extensions.CopyTo(this.m_basePoint.SpeciesMassFractionChemicalNetProductionRates, this.m_wyk);
             this.Solve(mixture);
             this.CalcTimeStep(this.m_basePoint.SpeciesMassFractionChemicalNetProductionRates.Data, mixture.SpeciesMassFractionChemicalNetProductionRates.Data);
         }

@@ -80,7 +80,7 @@ namespace Nature.Toolkit.GMix
 
 			if (m_equivalenceRatioDescriptor != null)
 			{
-				m_calcCompositionHandler = EquivalnceRatioCompositionCalculator;
+				m_calcCompositionHandler = EquivalenceRatioCompositionCalculator;
 				return;
 			}
 
@@ -668,7 +668,7 @@ namespace Nature.Toolkit.GMix
 		}
 
 
-		void EquivalnceRatioCompositionCalculator(MixProjection projection)
+		void EquivalenceRatioCompositionCalculator(MixProjection projection)
 		{
 			var rhs = m_equivalenceRatioDescriptor;
 			var wk = new double[2];
@@ -685,9 +685,9 @@ namespace Nature.Toolkit.GMix
 					throw new InvalidOperationException();
 				}
 			}
-			if (sp[0].CHOFormula.IsFuel == false || sp[1].CHOFormula.IsOxydizer == false)
+			if (sp[0].CHOFormula.IsFuel == false || sp[1].CHOFormula.IsOxidizer == false)
 			{
-				if (sp[0].CHOFormula.IsOxydizer && sp[1].CHOFormula.IsFuel)
+				if (sp[0].CHOFormula.IsOxidizer && sp[1].CHOFormula.IsFuel)
 				{
 					fuelIndex = 1;
 					airIndex = 0;
@@ -739,9 +739,9 @@ namespace Nature.Toolkit.GMix
 					throw new InvalidOperationException();
 				}
 			}
-            if (sp[0].CHOFormula.IsFuel == false || sp[1].CHOFormula.IsOxydizer == false)
+            if (sp[0].CHOFormula.IsFuel == false || sp[1].CHOFormula.IsOxidizer == false)
 			{
-				if (sp[0].CHOFormula.IsOxydizer && sp[1].CHOFormula.IsFuel)
+				if (sp[0].CHOFormula.IsOxidizer && sp[1].CHOFormula.IsFuel)
 				{
 					fuelIndex = 1;
 					airIndex = 0;

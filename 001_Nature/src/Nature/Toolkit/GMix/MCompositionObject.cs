@@ -781,7 +781,7 @@ namespace Nature.Toolkit.GMix
 						return;
 					}
 
-					ratios = PolytropicGasRatios.CaclShockWaveRatios(MachNumber.Value, refGamma);
+					ratios = PolytropicGasRatios.CalcShockWaveRatios(MachNumber.Value, refGamma);
 					vector.MachNumber = (double)MachNumber.Value;
 					vector.Pressure = (double)BasePressure.Value * ratios.PressureRatio;
 					vector.Temperature = (double)BaseTemperature.Value * ratios.TemperatureRatio;
@@ -802,7 +802,7 @@ namespace Nature.Toolkit.GMix
 					if (double.IsNaN((double)mach))
 						mach = new MachNumber(10);
 
-					ratios = PolytropicGasRatios.CaclShockWaveRatios(mach, refGamma);
+					ratios = PolytropicGasRatios.CalcShockWaveRatios(mach, refGamma);
 					vector.MachNumber = (double)mach;
 					vector.Pressure = (double)BasePressure.Value * ratios.PressureRatio;
 					vector.Temperature = (double)BaseTemperature.Value * ratios.TemperatureRatio;
@@ -821,7 +821,7 @@ namespace Nature.Toolkit.GMix
 					}
 
 					var mach = PolytropicGasRatios.CalcMachNumber(BaseTemperature.Value, temperature.Value, refGamma);
-					ratios = PolytropicGasRatios.CaclShockWaveRatios(mach, refGamma);
+					ratios = PolytropicGasRatios.CalcShockWaveRatios(mach, refGamma);
 					vector.Temperature = (double)temperature.Value;
 					vector.MachNumber = (double)mach;
 					vector.CompressionRatio = ratios.DensityRatio;
@@ -840,7 +840,7 @@ namespace Nature.Toolkit.GMix
 					}
 
 					var mach = PolytropicGasRatios.CalcMachNumber(BasePressure.Value, pressure.Value, refGamma);
-					ratios = PolytropicGasRatios.CaclShockWaveRatios(mach, refGamma);
+					ratios = PolytropicGasRatios.CalcShockWaveRatios(mach, refGamma);
 					vector.Pressure = (double)pressure.Value;
 					vector.MachNumber = (double)mach;
 					vector.CompressionRatio = ratios.DensityRatio;

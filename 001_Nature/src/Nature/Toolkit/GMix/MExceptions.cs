@@ -20,11 +20,11 @@ namespace Nature.Toolkit.GMix
 		}
 	}
 	
-	public class MixCycleReferenceExceptioncs : Exception
+	public class MixCycleReferenceException : Exception
 	{
 		List<ComponentInfo> m_cycle;
 
-		internal MixCycleReferenceExceptioncs(Stack<ComponentInfo> stack)
+		internal MixCycleReferenceException(Stack<ComponentInfo> stack)
 		{
 			m_cycle = new List<ComponentInfo>(stack.Reverse());
 			var first = m_cycle.First(i => i == m_cycle.Last());

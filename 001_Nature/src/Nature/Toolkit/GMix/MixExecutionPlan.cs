@@ -43,7 +43,7 @@ namespace Nature.Toolkit.GMix
             if (m_resolved.Contains(component))
                 return;
             if (m_resolving.Contains(component))
-            { m_resolving.Push(component); throw new MixCycleReferenceExceptioncs(m_resolving); }
+            { m_resolving.Push(component); throw new MixCycleReferenceException(m_resolving); }
             m_resolving.Push(component);
             foreach (var subComponent in component.SubComponents)
             {

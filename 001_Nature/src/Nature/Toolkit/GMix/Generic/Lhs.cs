@@ -14,10 +14,10 @@ namespace Nature.Toolkit.GMix.Generic
         public static LhsComponent Component(string name)
         { return new LhsComponent(name); }
 
-        public static LhsTemperatuire Temperature
-        { get { return new LhsTemperatuire(); } }
-        public static LhsTemperatuireBase TemperatureBase
-        { get { return new LhsTemperatuireBase(); } }
+        public static LhsTemperature Temperature
+        { get { return new LhsTemperature(); } }
+        public static LhsTemperatureBase TemperatureBase
+        { get { return new LhsTemperatureBase(); } }
         public static LhsPressure Pressure
         { get { return new LhsPressure(); } }
         public static LhsPressureBase PressureBase
@@ -94,12 +94,12 @@ namespace Nature.Toolkit.GMix.Generic
 
     [Serializable]
     [DebuggerDisplay("Temperature")]
-    public class LhsTemperatuire : ILhsTemperature
+    public class LhsTemperature : ILhsTemperature
     { }
 
     [Serializable]
     [DebuggerDisplay("Base Temperature")]
-    public class LhsTemperatuireBase : ILhsTemperatureBase
+    public class LhsTemperatureBase : ILhsTemperatureBase
     { }
 
     [Serializable]
