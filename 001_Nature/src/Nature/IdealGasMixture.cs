@@ -24,7 +24,7 @@ namespace Nature {
         /// <summary>
         ///     Universal gas constant.
         /// </summary>
-        private const double R_u = 8.3144621;
+        private const double R_u = Numerics.ThermodynamicsConstants.UniversalGasConstant;
         /// <summary>
         ///     One standard atmosphere in Pa.
         /// </summary>

@@ -9,13 +9,13 @@ namespace Nature
         public IdealGasMolarEntropyConservationLawTemperatureEquation(ModelObject model)
             : base(model)
         {
-            Pressure = 101325.0;
+            Pressure = ThermodynamicsConstants.Pn;
             m_logxk = new double[Nsp];
         }
 
         public override void Configure(double molarEntropy, ReadOnlyArray<double> composition)
         {
-            Configure(molarEntropy, 101325.0, composition);
+            Configure(molarEntropy, ThermodynamicsConstants.Pn, composition);
         }
 
         public void Configure(double molarEntropy, double pressure, ReadOnlyArray<double> composition)
@@ -24,7 +24,7 @@ namespace Nature
             for (int i = 0; i < Nsp; i++)
                 m_logxk[i] = System.Math.Log(1E-30 + composition[i]);
             Pressure = pressure;
-            LogPressureAtm = System.Math.Log(Pressure / 101325.0);
+            LogPressureAtm = System.Math.Log(Pressure / ThermodynamicsConstants.Pn);
         }
 
         public double Pressure
@@ -46,7 +46,7 @@ namespace Nature
             Thermo.S(variable, sk);
             for (int i = 0; i < Nsp; i++)
                 sum += xk[i] * (sk[i] - m_logxk[i]);
-            return 8.3144621 * (sum - LogPressureAtm);
+            return ThermodynamicsConstants.UniversalGasConstant * (sum - LogPressureAtm);
         }
     }
 
@@ -92,7 +92,7 @@ namespace Nature
         public void Configure(double molarEntropy, double temperature0, double compressionRatio, ReadOnlyArray<double> x)
         {
             m_compressionRatio = compressionRatio;
-            m_ssum0 = (molarEntropy / 8.3144621);
+            m_ssum0 = (molarEntropy / ThermodynamicsConstants.UniversalGasConstant);
             m_temperature0 = temperature0;
             for (int i = 0; i < Nsp; i++)
             {
@@ -152,7 +152,7 @@ namespace Nature
             double ssum = 0;
             for (int k = 0; k < Nsp; k++)
                 ssum += x[k] * (sk[k] - logx[k]);
-            double eq = molarEntropy / 8.3144621 + System.Math.Log(pressure / 101325.0);
+            double eq = molarEntropy / ThermodynamicsConstants.UniversalGasConstant + System.Math.Log(pressure / ThermodynamicsConstants.Pn);
             return pressure * System.Math.Exp(ssum - eq);
         }
     }

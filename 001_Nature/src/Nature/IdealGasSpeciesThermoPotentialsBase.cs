@@ -56,7 +56,7 @@ namespace Nature
         void
         MolarCp(Double temperature, Double[] cp)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.Cp(temperature, cp);
             for (Int32 i = 0; i < cp.Length; ++i)
@@ -73,7 +73,7 @@ namespace Nature
         void
         MolarCv(Double temperature, Double[] cv)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.Cv(temperature, cv);
             for (Int32 i = 0; i < cv.Length; ++i)
@@ -90,7 +90,7 @@ namespace Nature
         void
         MolarS(Double temperature, Double[] s)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.S(temperature, s);
             for (Int32 i = 0; i < s.Length; ++i)
@@ -107,7 +107,7 @@ namespace Nature
         void
         MolarH(Double temperature, Double[] h)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
             Double       RT       = gasConst * temperature;
 
             this.H(temperature, h);
@@ -125,7 +125,7 @@ namespace Nature
         void
         MolarU(Double temperature, Double[] u)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
             Double       RT = gasConst * temperature;
 
             this.U(temperature, u);
@@ -143,7 +143,7 @@ namespace Nature
         void
         MolarG(Double temperature, Double[] g)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
             Double       RT       = gasConst * temperature;
 
             this.G(temperature, g);
@@ -161,7 +161,7 @@ namespace Nature
         void
         MolarF(Double temperature, Double[] f)
         {
-            const Double gasConst = 8.3144621;
+            const Double gasConst = Numerics.ThermodynamicsConstants.UniversalGasConstant;
             Double       RT       = gasConst * temperature;
 
             this.F(temperature, f);
@@ -182,7 +182,7 @@ namespace Nature
         SpecificCp(Double temperature, Double[] cp)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.Cp(temperature, cp);
 
@@ -201,7 +201,7 @@ namespace Nature
         SpecificCv(Double temperature, Double[] cv)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.Cv(temperature, cv);
 
@@ -220,7 +220,7 @@ namespace Nature
         SpecificS(Double temperature, Double[] s)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
 
             this.S(temperature, s);
 
@@ -239,7 +239,7 @@ namespace Nature
         SpecificH(Double temperature, Double[] h)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
                   Double    RT          = gasConst * temperature;
 
             this.H(temperature, h);
@@ -259,7 +259,7 @@ namespace Nature
         SpecificU(Double temperature, Double[] u)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
                   Double    RT          = gasConst * temperature;
 
             this.U(temperature, u);
@@ -279,7 +279,7 @@ namespace Nature
         SpecificG(Double temperature, Double[] g)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
                   Double    RT          = gasConst * temperature;
 
             this.G(temperature, g);
@@ -299,7 +299,7 @@ namespace Nature
         SpecificF(Double temperature, Double[] f)
         {
             Double[]        mm          = m_speciesMolarMasses;
-            const Double    gasConst    = 8.3144621;
+            const Double    gasConst    = Numerics.ThermodynamicsConstants.UniversalGasConstant;
                   Double    RT          = gasConst * temperature;
 
             this.F(temperature, f);

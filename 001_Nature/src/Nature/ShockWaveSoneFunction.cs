@@ -177,7 +177,7 @@ namespace Nature
 
             // CST
 
-            y[0] = m_h0 - h1 + 0.5 * (pr - m_p0) * 8.3144621 * (p1 / pr + m_t0 / m_p0);
+            y[0] = m_h0 - h1 + 0.5 * (pr - m_p0) * ThermodynamicsConstants.UniversalGasConstant * (p1 / pr + m_t0 / m_p0);
 
 
             y[1] = ma - 1.0 / m_ro0 / m_c0 * Sqrt((pr - m_p0) / (1 / m_ro0 - 1 / ro1));

@@ -72,12 +72,12 @@ namespace Nature.Data {
         }
 
         public static Thermo7Approximation FromCpValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, MolarHeatCapacity> molarCpValuesLookup, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)molarCpValuesLookup(t) / 8.3144621;
+            Func<double, double> lookup = t => (double)molarCpValuesLookup(t) / Numerics.ThermodynamicsConstants.UniversalGasConstant;
             return FromCpValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
         public static Thermo7Approximation FromCpValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, SpecificHeatCapacity> specificCpValuesLookup, MolarMass componentMolarMass, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)specificCpValuesLookup(t) * (double)componentMolarMass / 8.3144621;
+            Func<double, double> lookup = t => (double)specificCpValuesLookup(t) * (double)componentMolarMass / Numerics.ThermodynamicsConstants.UniversalGasConstant;
             return FromCpValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
@@ -94,12 +94,12 @@ namespace Nature.Data {
         }
 
         public static Thermo7Approximation FromHValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, MolarEnthalpy> molarHValuesLookup, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)molarHValuesLookup(t) / 8.3144621 / t;
+            Func<double, double> lookup = t => (double)molarHValuesLookup(t) / Numerics.ThermodynamicsConstants.UniversalGasConstant / t;
             return FromHValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
         public static Thermo7Approximation FromHValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, SpecificEnthalpy> specificHValuesLookup, MolarMass componentMolarMass, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)specificHValuesLookup(t) / 8.3144621 / t * (double)componentMolarMass;
+            Func<double, double> lookup = t => (double)specificHValuesLookup(t) / Numerics.ThermodynamicsConstants.UniversalGasConstant / t * (double)componentMolarMass;
             return FromHValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
@@ -116,12 +116,12 @@ namespace Nature.Data {
         }
 
         public static Thermo7Approximation FromSValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, MolarEntropy> molarSValuesLookup, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)molarSValuesLookup(t) / 8.3144621;
+            Func<double, double> lookup = t => (double)molarSValuesLookup(t) / Numerics.ThermodynamicsConstants.UniversalGasConstant;
             return FromSValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
         public static Thermo7Approximation FromSValues(ThermoRef @ref, IEnumerable<double> temperatureValues, Func<double, SpecificEntropy> specificSValuesLookup, MolarMass componentMolarMass, double? maxAbsDev = null, double? maxRelDev = null) {
-            Func<double, double> lookup = t => (double)specificSValuesLookup(t) / 8.3144621 * (double)componentMolarMass;
+            Func<double, double> lookup = t => (double)specificSValuesLookup(t) / Numerics.ThermodynamicsConstants.UniversalGasConstant * (double)componentMolarMass;
             return FromSValues(@ref, temperatureValues, lookup, maxAbsDev, maxRelDev);
         }
 
@@ -249,9 +249,9 @@ namespace Nature.Data {
             foreach (var item in m_union) {
                 if (item.CoversTemperature(t)) {
                     return new ThermoRef(t,
-                        item.Cp(t) * 8.3144621,
-                        item.H(t) * 8.3144621 * t,
-                        item.S(t) * 8.3144621
+                        item.Cp(t) * Numerics.ThermodynamicsConstants.UniversalGasConstant,
+                        item.H(t) * Numerics.ThermodynamicsConstants.UniversalGasConstant * t,
+                        item.S(t) * Numerics.ThermodynamicsConstants.UniversalGasConstant
                     );
                 }
             }

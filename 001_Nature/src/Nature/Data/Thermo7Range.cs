@@ -182,7 +182,7 @@ namespace Nature.Data
     { 
       get
       {
-        return new ThermoRef() { T = Tmin, Cp = Cpmin * 8.3144621, H = Hmin * Tmin * 8.3144621, S = Smin * 8.3144621 };
+        return new ThermoRef() { T = Tmin, Cp = Cpmin * Numerics.ThermodynamicsConstants.UniversalGasConstant, H = Hmin * Tmin * Numerics.ThermodynamicsConstants.UniversalGasConstant, S = Smin * Numerics.ThermodynamicsConstants.UniversalGasConstant };
       }
     }
 
@@ -191,7 +191,7 @@ namespace Nature.Data
     {
       get
       {
-        return new ThermoRef() { T = Tmax, Cp = Cpmax * 8.3144621, H = Hmax * Tmax * 8.3144621, S = Smax * 8.3144621 };
+        return new ThermoRef() { T = Tmax, Cp = Cpmax * Numerics.ThermodynamicsConstants.UniversalGasConstant, H = Hmax * Tmax * Numerics.ThermodynamicsConstants.UniversalGasConstant, S = Smax * Numerics.ThermodynamicsConstants.UniversalGasConstant };
       }
     }
 

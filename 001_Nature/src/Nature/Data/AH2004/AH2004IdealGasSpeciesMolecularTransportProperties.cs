@@ -66,7 +66,7 @@ namespace Nature.Data
           var collisionDiameter = jiGasKin.Sigma * 1E-10;
           var collisionEnergy = jiGasKin.Epsilon * 1.3806488E-23;
           var dipoleMoment = jiGasKin.Mu * 3.162E-25;
-          this.m_binaryDiffusivityConstantParts[i][j] = 0.1875 * Math.Sqrt(2 * Math.PI * Math.Pow(1.3806488E-23, 3) / reducedMolarMass) / Math.PI / (collisionDiameter * collisionDiameter) / 101325.0;
+          this.m_binaryDiffusivityConstantParts[i][j] = 0.1875 * Math.Sqrt(2 * Math.PI * Math.Pow(1.3806488E-23, 3) / reducedMolarMass) / Math.PI / (collisionDiameter * collisionDiameter) / Numerics.ThermodynamicsConstants.Pn;
           var dipoleMomentReduced = 0.5 * (dipoleMoment * dipoleMoment) / collisionEnergy / Math.Pow(collisionDiameter, 3);
           iIndexSet[j].EpsilonIndex = epsilonValues.Register(jiGasKin.Epsilon);
           iIndexSet[j].SigmaIndex = sigmaValues.Register(jiGasKin.Sigma);
@@ -99,7 +99,7 @@ namespace Nature.Data
         var collisionEnergy = gasKin.Epsilon * 1.3806488E-23;
         var dipoleMoment = gasKin.Mu * 3.162E-25;
         this.m_speciesViscosityConstants[i] = 0.3125 * Math.Sqrt(Math.PI * reducedMolarMass * 1.3806488E-23) / Math.PI / collisionDiameter / collisionDiameter;
-        this.m_speciesSelfDiffusivityConstantParts[i] = 0.1875 * Math.Sqrt(4 * Math.PI * Math.Pow(1.3806488E-23, 3) / reducedMolarMass) / Math.PI / (collisionDiameter * collisionDiameter) / 101325.0;
+        this.m_speciesSelfDiffusivityConstantParts[i] = 0.1875 * Math.Sqrt(4 * Math.PI * Math.Pow(1.3806488E-23, 3) / reducedMolarMass) / Math.PI / (collisionDiameter * collisionDiameter) / Numerics.ThermodynamicsConstants.Pn;
         this.m_speciesReducedDipoleMoment[i] = 0.5 * (dipoleMoment * dipoleMoment) / collisionEnergy / collisionDiameter / collisionDiameter / collisionDiameter;
       }
       this.m_speciesEpsilonDistinctValues = epsilonValues.GetValues();
@@ -200,7 +200,7 @@ namespace Nature.Data
         var diffusivities = diffusivitiesItem.Unwrap();
         var cvs = cvValuesItem.Unwrap();
         CalcSpeciesIdealGasViscosities(temperature, eta);
-        CalcSpeciesIdealGasSelfDiffusivities(temperature, 101325.0, diffusivities);
+        CalcSpeciesIdealGasSelfDiffusivities(temperature, Numerics.ThermodynamicsConstants.Pn, diffusivities);
         thermoPotentials.Cv(temperature, cvs);
         for (var i = 0; i < Nsp; i++)
         {
@@ -208,7 +208,7 @@ namespace Nature.Data
           var mu = eta[i];
           var d = diffusivities[i];
           var cv = cvs[i];
-          var rho = molarMasses[i] * (101325.0 / (8.3144621 * temperature));
+          var rho = molarMasses[i] * (Numerics.ThermodynamicsConstants.Pn / (Numerics.ThermodynamicsConstants.UniversalGasConstant * temperature));
           var dr = gasKin.Zrot * gasKin.RotRelCollFactor(298.0) / gasKin.RotRelCollFactor(temperature);
           double trans, rot, vib;
           double dcvTranslational, dcvRotational, dcvVibrational;
@@ -240,7 +240,7 @@ namespace Nature.Data
           vib = dcv5;
           var result = mu / molarMasses[i];
           result *= trans * dcvTranslational + rot * dcvRotational + vib * dcvVibrational;
-          result *= 8.3144621;
+          result *= Numerics.ThermodynamicsConstants.UniversalGasConstant;
           conductivities[i] = result;
         }
       }
@@ -248,7 +248,7 @@ namespace Nature.Data
 
     public virtual void CalcSpeciesIdealGasSelfDiffusivities(double temperature, double pressure, double[] selfDiffusivities)
     {
-      var p5 = pressure / 101325.0;
+      var p5 = pressure / Numerics.ThermodynamicsConstants.Pn;
       var t15 = Math.Pow(temperature, 3.0 / 2.0);
       using (var ljp11Item = this.m_speciesLJPArrayPool.Acquire())
       using (var tstarItem = this.m_speciesLJPArrayPool.Acquire())
@@ -273,7 +273,7 @@ namespace Nature.Data
     
     public void CalcSpeciesIdealGasDiffusivities(double temperature, double pressure, double[][] diffusivities)
     {
-      var p5 = pressure / 101325.0;
+      var p5 = pressure / Numerics.ThermodynamicsConstants.Pn;
       var t15 = Math.Pow(temperature, 3.0 / 2.0);
       using (var ljp11DistinctItem = this.m_binaryLJPArrayPool.Acquire())
       using (var tstarDistinctItem = this.m_binaryLJPArrayPool.Acquire())

@@ -39,13 +39,13 @@ namespace Nature.Data
         public override void CalcSpeciesIdealGasSelfDiffusivities(double temperature, double pressure, double[] selfDiffusivities)
         {
             if (m_selfDiffusivities == null)
-                m_selfDiffusivities = new Tabulated((_diff, _temp) => base.CalcSpeciesIdealGasSelfDiffusivities(_temp, 101325.0, _diff),
+                m_selfDiffusivities = new Tabulated((_diff, _temp) => base.CalcSpeciesIdealGasSelfDiffusivities(_temp, ThermodynamicsConstants.Pn, _diff),
                     this.Nsp, this.Tmin, this.Tmax, this.Delta);
 
             m_selfDiffusivities.Approximate(selfDiffusivities, temperature);
-            if (pressure != 101325.0)
+            if (pressure != ThermodynamicsConstants.Pn)
             {
-                Double p1p2 = pressure / 101325.0;
+                Double p1p2 = pressure / ThermodynamicsConstants.Pn;
                 for (int k = 0; k < this.Nsp; k++) selfDiffusivities[k] /= p1p2;
             }
         }

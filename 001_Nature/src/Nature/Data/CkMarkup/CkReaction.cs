@@ -408,7 +408,7 @@ namespace Nature.Data.CkMarkup
             else
             {
                 MolarEnergy b = new MolarEnergy(coef.C, inputUnits.OfType<EnergyUnits>().Single(), inputUnits.OfType<MolarAmountUnits>().Single());
-                return new ArrheniusParameters { A = (double)a, B = coef.B, C = (double)b / 8.3144621 };
+                return new ArrheniusParameters { A = (double)a, B = coef.B, C = (double)b / Numerics.ThermodynamicsConstants.UniversalGasConstant };
             }
         }
 

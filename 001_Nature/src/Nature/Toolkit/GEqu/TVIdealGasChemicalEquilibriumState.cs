@@ -45,7 +45,7 @@ namespace Nature.Toolkit.GEqu
                 throw ChemicalEquilibriumStateNotInitializedException.CreateNullCompositionException();
             }
 
-            var molP = this.m_p0.Value / this.m_t0.Value / 8.3144621;
+            var molP = this.m_p0.Value / this.m_t0.Value / ThermodynamicsConstants.UniversalGasConstant;
             var molM = this.Model.CalcMixtureMolarMassFromX(this.m_x0);
 
             this.m_ro = molP * molM;
@@ -154,7 +154,7 @@ namespace Nature.Toolkit.GEqu
             this.m_gibbs.P = pressure;
 
             var mix = this.Model.CalcMixtureMolarMassFromX(this.m_gibbs.X);
-            var pT = this.m_gibbs.P / this.m_gibbs.T / 8.3144621;
+            var pT = this.m_gibbs.P / this.m_gibbs.T / ThermodynamicsConstants.UniversalGasConstant;
 
             var hk = this.m_ro - pT * mix;
 

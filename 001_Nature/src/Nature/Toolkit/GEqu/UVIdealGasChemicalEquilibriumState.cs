@@ -64,7 +64,7 @@ namespace Nature.Toolkit.GEqu
             }
 
             this.m_usum /= mol;
-            this.m_ro = mol * (this.m_p0.Value / this.m_t0.Value / 8.3144621);
+            this.m_ro = mol * (this.m_p0.Value / this.m_t0.Value / ThermodynamicsConstants.UniversalGasConstant);
 
             this.m_tpVector[0] = this.m_t ?? this.m_t0.Value;
             this.m_tpVector[1] = this.m_p ?? this.m_p0.Value;
@@ -192,7 +192,7 @@ namespace Nature.Toolkit.GEqu
 
             usum /= mol;
 
-            var ro = mol * (pressure / temperature / 8.3144621);
+            var ro = mol * (pressure / temperature / ThermodynamicsConstants.UniversalGasConstant);
 
             y[0] = usum - this.m_usum;
             y[1] = ro - this.m_ro;

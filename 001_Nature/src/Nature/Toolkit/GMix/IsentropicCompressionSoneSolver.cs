@@ -7,7 +7,7 @@ namespace Nature.Toolkit.GMix
 {
     internal class IsentropicCompressionSoneFunction : ISoneFunction
     {
-        private const double GasConstant = 8.3144621;
+        private const double GasConstant = ThermodynamicsConstants.UniversalGasConstant;
 
         Action<double[], double[]> m_selectedFunction;
         double m_t0;

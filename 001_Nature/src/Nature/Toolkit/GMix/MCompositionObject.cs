@@ -522,14 +522,14 @@ namespace Nature.Toolkit.GMix
 					entropy += y * (S[i] - Math.Log(y + 1e-16));
 				}
 
-				return entropy * 8.3144621;
+				return entropy * ThermodynamicsConstants.UniversalGasConstant;
 			}
 		}
 
 		internal double CalcEntropy(double temperature, double pressure)
 		{
 			double S = CalcEntropy(temperature);
-			S -= 8.3144621 * Math.Log(pressure / 101325.0);
+			S -= ThermodynamicsConstants.UniversalGasConstant * Math.Log(pressure / ThermodynamicsConstants.Pn);
 			return S;
 		}
 
@@ -553,7 +553,7 @@ namespace Nature.Toolkit.GMix
 					molarEnthalpy += m_spX[i] * H0[i];
 				}
 
-				return molarEnthalpy * 8.3144621 * temperature;
+				return molarEnthalpy * ThermodynamicsConstants.UniversalGasConstant * temperature;
 			}
 		}
 
@@ -715,7 +715,7 @@ namespace Nature.Toolkit.GMix
 
 		internal double CalcDensity(double temperature, double pressure)
 		{
-			double molarDensity = pressure / (8.3144621 * temperature);
+			double molarDensity = pressure / (ThermodynamicsConstants.UniversalGasConstant * temperature);
 			return molarDensity * MolarMass; 
 		}
 
@@ -733,21 +733,21 @@ namespace Nature.Toolkit.GMix
 					heatCapacity += m_spX[i] * Cp[i];
 				}
 
-				return heatCapacity * 8.3144621;
+				return heatCapacity * ThermodynamicsConstants.UniversalGasConstant;
 			}
 		}
 
 		internal double CalcGamma(double temperature)
 		{
 			double Cp = CalcCp(temperature);
-			double gamma = Cp / (Cp - 8.3144621);
+			double gamma = Cp / (Cp - ThermodynamicsConstants.UniversalGasConstant);
 			return gamma;
 		}
 
 		internal double CalcSoundVelocity(double temperature)
 		{
 			double gamma = CalcGamma(temperature);
-			return Math.Sqrt(gamma * 8.3144621 * temperature / MolarMass);
+			return Math.Sqrt(gamma * ThermodynamicsConstants.UniversalGasConstant * temperature / MolarMass);
 		}
 
 		internal void ApplyShockWaveCompression(Temperature? temperature, Pressure? pressure)

@@ -209,7 +209,7 @@ namespace Nature.Toolkit.GMix
             var M = m_composition.MolarMass;
 
             
-            y[0] = (m_h0 - h) + 0.5 * (pp - m_p0) * 8.3144621 * (t / pp + m_t0 / m_p0);
+            y[0] = (m_h0 - h) + 0.5 * (pp - m_p0) * ThermodynamicsConstants.UniversalGasConstant * (t / pp + m_t0 / m_p0);
             y[1] = (m - 1d / m_ro0 / m_c0 * Math.Sqrt((pp - m_p0) / (1d/m_ro0 - 1/ro)));
             y[2] = (r - ro / m_ro0);
             y[3] = (p - pp);
