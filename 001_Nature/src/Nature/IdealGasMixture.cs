@@ -1610,7 +1610,7 @@ namespace Nature {
             m_temperature.Value = t;
             m_pressure.Value = p;
             m_molarDensity.Value = p / t / R_u;
-            m_speciesMoleFractions.Assign((double[])x.Data);
+            m_speciesMoleFractions.Assign(x.Data);
         }
         public void UpdateTPY(double t, double p, ReadOnlyArray<double> y)
         {
@@ -1620,7 +1620,7 @@ namespace Nature {
             m_temperature.Value = t;
             m_pressure.Value = p;
             m_molarDensity.Value = p / t / R_u;
-            m_speciesMassFractions.Assign((double[])y.Data);
+            m_speciesMassFractions.Assign(y.Data);
         }
         public void UpdateTPX(IdealGasMixture other) => this.UpdateTPX(other.Temperature, other.Pressure, other.SpeciesMoleFractions);
         public void UpdateTPY(IdealGasMixture other) => this.UpdateTPY(other.Temperature, other.Pressure, other.SpeciesMassFractions);

@@ -315,7 +315,7 @@ namespace Nature.Data {
                         var col = 0;
                         foreach (var item in this.m_union.OrderByDescending(i => i.Tmax)) {
                             foreach (var a in item.ToArray()) {
-                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", (double)a);
+                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", a);
                                 if (++col >= 5) {
                                     sb.AppendFormat($"{string.Empty,4}{++row}\r\n");
                                     col = 0;
@@ -333,7 +333,7 @@ namespace Nature.Data {
                         var index = 0;
                         foreach (var item in this.m_union.OrderByDescending(i => i.Tmax)) {
                             foreach (var a in item.ToArray()) {
-                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", (double)a);
+                                sb.AppendFormat(formatProvider, "{0,15:0.00000000E+00}", a);
                                 index++;
                                 if (index == 5) {
                                     sb.AppendLine();

@@ -226,7 +226,7 @@ namespace Nature
       [DebuggerHidden]
       public Temperature Convert(TemperatureUnits units)
       {
-         Temperature copy = (Temperature)this;
+         Temperature copy = this;
          copy.Apply(units);
          return copy;
       }

@@ -186,7 +186,7 @@ namespace Nature
       [DebuggerHidden]
       public Time Convert(TimeUnits units)
       {
-         Time copy = (Time)this;
+         Time copy = this;
          copy.Apply(units);
          return copy;
       }

@@ -95,7 +95,7 @@ namespace Nature.Data
       var setupInfo = new MixSetupInfo { DefaultTemperature = new Temperature(298.15), DefaultPressure = new Pressure(1.0, PressureUnits.Atmosphere) };
       return
         from p in new MixProjectionCollection(expression, m_entitiesHeap, setupInfo)
-        from c in (IEnumerable<CompositionObject>)p.CompositionObjects
+        from c in p.CompositionObjects
         where 0 == StringComparer.InvariantCultureIgnoreCase.Compare(c.ComponentName, "main")
         select c;
     }

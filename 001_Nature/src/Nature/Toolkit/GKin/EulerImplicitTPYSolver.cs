@@ -46,7 +46,7 @@ namespace Nature.Toolkit.GKin
 
         public virtual void Reset(IdealGasMixture mixture)
         {
-            if ((object)mixture.Model != (object)this.Model)
+            if (mixture.Model != this.Model)
             {
                 throw new ArgumentException();
             }

@@ -25,7 +25,7 @@ namespace Nature.Toolkit.GMix
 			{
 				return
 					from p in Extensions.AsEnumerable(m_expression.Value, m_entitiesHeap)
-					from c in (IEnumerable<CompositionObject>)p.CompositionObjects
+					from c in p.CompositionObjects
 					where 0 == StringComparer.InvariantCultureIgnoreCase.Compare(c.ComponentName, componentName)
 					select c;
 			}

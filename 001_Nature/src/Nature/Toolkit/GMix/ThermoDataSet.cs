@@ -17,7 +17,7 @@ namespace Nature.Toolkit.GMix
             this.SpeciesIds = (ReadOnlyArray<string>)speciesIDs.ToArray();
             this.Nsp = SpeciesIds.Length;
 
-            var speciesList = ((IEnumerable<string>)this.SpeciesIds)
+            var speciesList = this.SpeciesIds
                  .Select(id => new { id, sp = entitiesHeap.OfType<ChemicalSpecies>().Where(i => i.SpeciesID == id).Single() })
                  .Select(a => a.sp)
                  .ToList();
@@ -28,7 +28,7 @@ namespace Nature.Toolkit.GMix
 
             this.ElementIds = (ReadOnlyArray<string>)speciesList
                 .SelectMany(
-                    sp => (IEnumerable<AtomsPerMoleculeAmount>)sp.AtomsPerMoleculeAmounts,
+                    sp => sp.AtomsPerMoleculeAmounts,
                     (sp, apm) => apm.ElementID)
                 .Distinct()
                 .ToArray();

@@ -116,7 +116,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public Diffusivity Convert(LengthUnits units)
       {
-         Diffusivity copy = (Diffusivity)this;
+         Diffusivity copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -128,7 +128,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public Diffusivity Convert(TimeUnits units)
       {
-         Diffusivity copy = (Diffusivity)this;
+         Diffusivity copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -141,7 +141,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public Diffusivity Convert(LengthUnits lengthUnits, TimeUnits timeUnits)
       {
-         Diffusivity copy = (Diffusivity)this;
+         Diffusivity copy = this;
          copy.Apply(lengthUnits);
          copy.Apply(timeUnits);
          return copy;

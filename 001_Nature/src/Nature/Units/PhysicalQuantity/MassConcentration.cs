@@ -116,7 +116,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MassConcentration Convert(LengthUnits units)
       {
-         MassConcentration copy = (MassConcentration)this;
+         MassConcentration copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -128,7 +128,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MassConcentration Convert(MassUnits units)
       {
-         MassConcentration copy = (MassConcentration)this;
+         MassConcentration copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -141,7 +141,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MassConcentration Convert(LengthUnits lengthUnits, MassUnits massUnits)
       {
-         MassConcentration copy = (MassConcentration)this;
+         MassConcentration copy = this;
          copy.Apply(lengthUnits);
          copy.Apply(massUnits);
          return copy;

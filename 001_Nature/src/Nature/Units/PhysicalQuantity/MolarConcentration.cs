@@ -116,7 +116,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MolarConcentration Convert(LengthUnits units)
       {
-         MolarConcentration copy = (MolarConcentration)this;
+         MolarConcentration copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -128,7 +128,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MolarConcentration Convert(MolarAmountUnits units)
       {
-         MolarConcentration copy = (MolarConcentration)this;
+         MolarConcentration copy = this;
          copy.Apply(units);
          return copy;
       }
@@ -141,7 +141,7 @@ namespace Nature
       /// <returns>Physical quantity in the new unit.</returns>
       public MolarConcentration Convert(LengthUnits lengthUnits, MolarAmountUnits molarAmountUnits)
       {
-         MolarConcentration copy = (MolarConcentration)this;
+         MolarConcentration copy = this;
          copy.Apply(lengthUnits);
          copy.Apply(molarAmountUnits);
          return copy;
