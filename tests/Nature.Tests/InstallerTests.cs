@@ -12,7 +12,7 @@ namespace Nature.Tests
         public void EmbedsTheModuleFilesUnderTheNamesCopyResourcesReads()
         {
             var configuration = new DirectoryInfo(System.AppContext.BaseDirectory).Parent.Name; // bin/<configuration>/net10.0
-            var installer = Path.Combine("..", "..", "..", "..", "..", "002_NaturePSInstaller", "src", "NaturePS.Installer", "build", "bin", configuration, "net48", "NaturePS.Installer.exe");
+            var installer = Path.Combine("..", "..", "..", "..", "..", "002_NaturePSInstaller", "src", "NaturePS.Installer", "bin", configuration, "net48", "NaturePS.Installer.exe");
             using (var pe = new PEReader(File.OpenRead(installer)))
             {
                 var metadata = pe.GetMetadataReader();

@@ -64,8 +64,8 @@ namespace Nature.PSSetup
         public bool Install()
         {
             return Invoke(CreateProfile)
-                && Invoke(CrModulesDir)                
-                && Invoke(CrNatureDir)
+                && Invoke(CreateModulesDir)                
+                && Invoke(CreateNatureDir)
                 && Invoke(CopyResources)
                 && (!DoUpdateProfile || Invoke(UpdateProfile));
         }
@@ -112,7 +112,7 @@ namespace Nature.PSSetup
             return true;
         }
 
-        private bool CrNatureDir()
+        private bool CreateNatureDir()
         {
             m_directoryInfo = new DirectoryInfo(Path.Combine(m_directoryInfo.FullName, "Nature"));
             if (!m_directoryInfo.Exists)
@@ -123,7 +123,7 @@ namespace Nature.PSSetup
             return true;
         }
 
-        private bool CrModulesDir()
+        private bool CreateModulesDir()
         {
             m_directoryInfo = new DirectoryInfo(m_psmodulepath);
             if (!m_directoryInfo.Exists)
