@@ -7,7 +7,7 @@ namespace Nature
     /// based on thermophysical state(temperature, mixture composition etc) for
     /// IdealGasMixtureState.
     /// </summary>
-    public abstract class ModelBoundPotentialConservationLaw : ConservationLowBase
+    public abstract class ModelBoundPotentialConservationLaw : ConservationLawBase
     {
         #region Fields
 

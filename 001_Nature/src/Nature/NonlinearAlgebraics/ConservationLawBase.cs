@@ -7,7 +7,7 @@ namespace Nature.Numerics
     /// <remarks>
     /// Default conservation law should only depend on one variable.
     /// </remarks>
-    public abstract class ConservationLowBase : IFunction
+    public abstract class ConservationLawBase : IFunction
     {
         #region PROPERTIES
 
@@ -33,5 +33,5 @@ namespace Nature.Numerics
         protected abstract double CalcValue(double variable);
         #endregion //CALCULATORS
 
-    } // class ConservationLowBase
+    } // class ConservationLawBase
 }
