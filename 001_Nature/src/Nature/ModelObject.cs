@@ -125,7 +125,7 @@ namespace Nature
                         Double[] m_Elsp_i = normalized[i];
                         for (Int32 k = 0; k < this.Nsp; k++) m_Elsp_i[k] = m_spEl[k][i];
                         Nature.Numerics.Vector vector = new Nature.Numerics.Vector(m_Elsp_i);
-                        vector.Devide(vector.Max());
+                        vector.Divide(vector.Max());
                     }
                     m_elspNormalized = normalized;
                 }

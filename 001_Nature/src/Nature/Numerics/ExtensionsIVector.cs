@@ -425,7 +425,7 @@ namespace Nature.Numerics
         /// Делит каждую координату вектора на константу
         /// </summary>
         /// <param name="val">Константа</param>
-        public static void Devide<T>(this T dim,
+        public static void Divide<T>(this T dim,
                                      double val)
             where T : IVector
         {
@@ -526,7 +526,7 @@ namespace Nature.Numerics
         /// </summary>
         /// <param name="val">Делитель</param>
         /// <remarks>dvi = dvi / val_i</remarks>
-        public static void Devide<T,
+        public static void Divide<T,
                                   U>(this T dim,
                                      U val)
             where T : IVector
