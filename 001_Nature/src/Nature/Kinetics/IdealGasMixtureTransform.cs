@@ -53,9 +53,9 @@ namespace Nature
         /// <returns></returns>
         protected static double[] Realloc(double[] array, int length)
         {
-            var array2 = array ?? new double[length];
-            if (array2.Length >= length)
-                return array2;
+            var candidate = array ?? new double[length];
+            if (candidate.Length >= length)
+                return candidate;
             return new double[length];
         }
 
